@@ -1,0 +1,161 @@
+using System;
+using System.IO.Ports;
+using System.Text;
+
+namespace prepDATA20.Tools.WeighingTool.Source
+{
+    /// <summary>
+    /// SerialPort wrapper: 8N1, ASCII, no handshake, lines ending in Environment.NewLine.
+    /// Unsolicited lines go out through DataReceived unless ignoreReceiveEvent is set.
+    /// </summary>
+    public class ComPort
+    {
+        public event EventHandler<String> DataReceived;
+        public bool ignoreReceiveEvent = false;
+
+        private SerialPort serialPort;
+
+
+        public void SetNameAndBaudrate(string portName, int baudRate)
+        {
+            // A null or empty name keeps the previous SerialPort, which may still be null; every
+            // other call then does nothing.
+            if (!String.IsNullOrEmpty(portName))
+            {
+                serialPort = new SerialPort(portName, baudRate)
+                {
+                    Parity = Parity.None,
+                    DataBits = 8,
+                    StopBits = StopBits.One,
+                    Handshake = Handshake.None,
+                    Encoding = Encoding.ASCII
+                };
+                // ReadLine throws TimeoutException when no full line arrives within 100 ms.
+                // ReceiveLine turns this into an empty string.
+                serialPort.ReadTimeout = 100;
+                serialPort.DataReceived += OnDataReceived;
+            }
+        }
+
+        public bool IsOpen()
+        {
+            return ((serialPort != null) && serialPort.IsOpen);
+        }
+
+        public void Open()
+        {
+            if (serialPort != null)
+            {
+                // Closing first lets Open reopen a port that is already open; SerialPort.Open
+                // would throw on an open port.
+                serialPort.Close();
+                serialPort.Open();
+            }
+        }
+
+        public void Close()
+        {
+            if (serialPort?.IsOpen == true)
+            {
+                // The handler is detached here and Open does not attach it again, so events resume
+                // only after a new SetNameAndBaudrate.
+                serialPort.DataReceived -= OnDataReceived;
+                try
+                {
+                    serialPort.Close();
+                }
+                catch (Exception ex)
+                {
+                    SessionLogger.LogError(ex, $"An error occurred while closing {serialPort.PortName}: + {ex.Message}");
+                }
+            }
+        }
+
+        public void SendLine(String data)
+        {
+            if (serialPort?.IsOpen == true)
+            {
+                serialPort.Write(data + Environment.NewLine);
+                ConsoleWriteComData(data, "");
+            }
+        }
+
+        public String SendReceiveLine(String sendData)
+        {
+            var receiveData = String.Empty;
+            try
+            {
+                if (serialPort != null && serialPort.IsOpen)
+                {
+                    // The event is suppressed so OnDataReceived cannot consume the reply. Stale
+                    // input is discarded so the line read answers this command.
+                    ignoreReceiveEvent = true;
+
+                    serialPort.DiscardInBuffer();
+                    serialPort.Write(sendData + Environment.NewLine);
+                    receiveData = serialPort.ReadLine().TrimEnd('\r', '\n');
+                    ConsoleWriteComData(sendData, receiveData);
+                }
+            }
+            catch (Exception ex)
+            {
+                SessionLogger.LogError(ex, "An error occurred while com port write and read line.");
+            }
+            finally
+            {
+                ignoreReceiveEvent = false;
+            }
+            // Empty when the port is closed, the reply times out or any error occurs.
+            return receiveData;
+        }
+
+        public String ReceiveLine()
+        {
+            try
+            {
+                var receiveData = serialPort.IsOpen ? serialPort.ReadLine() : String.Empty;
+                ConsoleWriteComData("", receiveData);
+                return receiveData;
+            }
+            catch (TimeoutException)
+            {
+                return String.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Runs on a SerialPort worker thread and reads one line per event. A partial line waits
+        /// for the read timeout, and that timeout is only logged.
+        /// </summary>
+        private void OnDataReceived(object sender, SerialDataReceivedEventArgs e)
+        {
+            if (ignoreReceiveEvent)
+            {
+                return;
+            }
+
+            try
+            {
+                var data = serialPort.ReadLine().TrimEnd('\r', '\n');
+                ConsoleWriteComData("", data);
+                DataReceived?.Invoke(this, data);
+            }
+            catch (Exception ex)
+            {
+                SessionLogger.LogError(ex, $"An error occurred while reading {serialPort.PortName}: + {ex.Message}");
+            }
+        }
+
+        private void ConsoleWriteComData(String tx, String rx)
+        {
+            if (!String.IsNullOrEmpty(tx))
+            {
+                Console.WriteLine($"{serialPort.PortName} (Tx): {tx}");
+            }
+            if (!String.IsNullOrEmpty(rx))
+            {
+                Console.WriteLine($"{serialPort.PortName} (Rx): {rx}");
+            }
+        }
+    }
+}
