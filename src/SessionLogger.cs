@@ -12,7 +12,7 @@ using NLog.Extensions.Logging;
 static class SessionLogger
 {
     private static DataManager dataManager;
-    private static readonly ILogger _logger;
+    private static readonly Microsoft.Extensions.Logging.ILogger _logger;
     /// <summary>
     /// These flags are read and written only under _lock.
     /// </summary>

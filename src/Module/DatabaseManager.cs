@@ -1,6 +1,5 @@
 using System.Data;
 using System.Windows.Forms;
-using static prepDATA20.Module.Helper;
 
 namespace prepDATA20.Module
 {

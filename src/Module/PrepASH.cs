@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using static prepDATA20.Module.Helper;
 
 namespace prepDATA20.Module
 {

@@ -628,7 +628,7 @@ namespace prepDATA20.Module
 
                                 DataRow drResult = dsResultValues.Tables[position].Rows[iResult];
                                 string resultMode = drResult["resultMode"].ToString();
-                                bool isCoal = dtResultEditor.Rows[iResult]["coalResultTyp"].ToString() == ((int)Coal.ResultType.FIXED_CARBON).ToString(); // special case
+                                bool isCoal = dtResultEditor.Rows[iResult]["coalResultTyp"].ToString() == ((int)Coal.ResultTyp.FIXEDCARBON).ToString(); // special case
                                 bool isFreeCalc = resultMode == "free";
                                 bool hasColumnEmpty = isCoal || isFreeCalc;
 
@@ -957,8 +957,8 @@ namespace prepDATA20.Module
             bool isAdditional = false;
 
             // Fixed carbon results are stored under step 8, whatever the editor's step number.
-            if (hasCoalTyp && coalTyp == ((int)Coal.ResultType.FIXED_CARBON))
-                stepNr = ((int)Coal.Step.STEP8);
+            if (hasCoalTyp && coalTyp == ((int)Coal.ResultTyp.FIXEDCARBON))
+                stepNr = 8;
 
             DataTable dtStep = dataManager.GetDtStep();
             DataTable dtResult = dataManager.GetDtMeasurementresult();

@@ -1,4 +1,3 @@
-using DevExpress.XtraExport;
 using prepDATA20.Properties;
 using prepDATA20.Utility;
 using System;
@@ -6,7 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static prepDATA20.Utility.SessionLogger;
+using static SessionLogger;
 
 namespace prepDATA20.Module
 {

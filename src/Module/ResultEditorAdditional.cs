@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using static prepDATA20.Utility.SessionLogger;
+using static SessionLogger;
 
 namespace prepDATA20.Module
 {

@@ -1,7 +1,6 @@
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using prepDATA20.Database;
 using prepDATA20.Utility;
 using System;
 using System.Collections.Generic;

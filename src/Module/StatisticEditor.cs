@@ -1,6 +1,5 @@
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using prepDATA20.Database;
 using prepDATA20.Utility;
 using System;
 using System.Data;

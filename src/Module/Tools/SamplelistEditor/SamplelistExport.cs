@@ -1,4 +1,3 @@
-using prepDATA20.Databases;
 using prepDATA20.Module.Tools.WeighingTool;
 using prepDATA20.Tools.SamplelistEditor.Forms;
 using prepDATA20.Utility;

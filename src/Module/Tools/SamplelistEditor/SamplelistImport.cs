@@ -1,4 +1,3 @@
-using prepDATA20.Databases;
 using prepDATA20.Tools.SamplelistEditor.Forms;
 using prepDATA20.Utility;
 using System;

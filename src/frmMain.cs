@@ -1,0 +1,179 @@
+using System;
+using System.Windows.Forms;
+using prepDATA20.Module;
+using prepDATA20.Module.DataGrid;
+
+namespace prepDATA20
+{
+    /// <summary>
+    /// The main window: hosts the views that the Module classes fill when DataManager loads or
+    /// clears an analysis, and starts the jobs from its menu.
+    /// </summary>
+    public partial class frmMain : Form
+    {
+        private DatabaseData databaseData = new DatabaseData();
+        private DataManager dataManager;
+        private Chart chart;
+        /// <summary>
+        /// Set while the views are rebuilt, so the grids' change events raised by filling them
+        /// don't start another recalculation.
+        /// </summary>
+        private bool isRefreshing;
+
+        public frmMain()
+        {
+            InitializeComponent();
+
+            dataManager = new DataManager(ref databaseData);
+            dataManager.ClearDgvAndChartEvent += DataManager_ClearDgvAndChartEvent;
+            dataManager.UpdateDgvAndChartEvent += DataManager_UpdateDgvAndChartEvent;
+            dataManager.UpdateLiveWatchDgvAndChartEvent += DataManager_UpdateLiveWatchDgvAndChartEvent;
+
+            chart = new Chart(ref chartControl);
+            chart.LegendEditedEvent += Chart_LegendEditedEvent;
+            Report.Initialize(ref chartControl, ref dataManager);
+
+            SessionLogger.Initialize(ref dataManager);
+            SessionLogger.LogApplicationStarted();
+        }
+
+        #region DataManager events
+
+        private void DataManager_ClearDgvAndChartEvent(object sender, EventArgs e)
+        {
+            foreach (DataGridView dgv in new[] { dgvDataInfo, dgvMeasurement, dgvMethodInfo, dgvMethod, dgvSamplelistInfo, dgvSamplelist,
+                dgvWeighinginListInfo, dgvWeighinginList, dgvResult, dgvResultEditor, dgvResultEditorAdditional, dgvStatisticEditor,
+                dgvVolatilecorrection, dgvCalibrationinformation, dgvMeasurementstop, dgvPowerblackout, dgvSystemInfo })
+            {
+                dgv.DataSource = null;
+                dgv.Columns.Clear();
+            }
+            Statistic.Clear();
+            chart.Chart_Clear();
+        }
+
+        /// <summary>
+        /// The order matters: results read the weighing-in list and both result editors,
+        /// statistics read the results and the group editor.
+        /// </summary>
+        private void DataManager_UpdateDgvAndChartEvent(object sender, EventArgs e)
+        {
+            isRefreshing = true;
+            try
+            {
+                DataInfo.Refresh(ref dgvDataInfo, ref dataManager);
+                Measurement.Refresh(ref dgvMeasurement, ref dataManager);
+                MethodInfo.Refresh(ref dgvMethodInfo, ref dataManager);
+                Method.Refresh(ref dgvMethod, ref dataManager);
+                Samplelistinformation.Refresh(ref dgvSamplelistInfo, ref dataManager);
+                Samplelist.Refresh(ref dgvSamplelist, ref dataManager);
+                Weighinginlistinfo.Refresh(ref dgvWeighinginListInfo, ref dataManager);
+                Weighinginlist.Refresh(ref dgvWeighinginList, ref dataManager);
+                ResultEditor.Refresh(ref dataManager, ref dgvResultEditor);
+                ResultEditorAdditional.Refresh(ref dataManager, ref splitContainerResultEditor);
+                Result.Refresh(ref dgvResult, ref dataManager);
+                StatisticEditor.Refresh(ref dataManager, ref splitContainerStatistic);
+                Statistic.Refresh(ref dataManager, ref splitContainerStatistic);
+                Volatilecorrection.Refresh(dataManager, dgvVolatilecorrection);
+                Calibrationinformation.Refresh(dataManager, dgvCalibrationinformation);
+                Measurementstop.Refresh(dataManager, dgvMeasurementstop);
+                Powerblackout.Refresh(dataManager, dgvPowerblackout);
+                SystemInfo.Refresh(dataManager, dgvSystemInfo);
+                chart.Refresh(ref dataManager);
+            }
+            finally
+            {
+                isRefreshing = false;
+            }
+        }
+
+        private void DataManager_UpdateLiveWatchDgvAndChartEvent(object sender, bool hasNewData)
+        {
+            DataInfo.Refresh(ref dgvDataInfo, ref dataManager);
+            if (hasNewData)
+            {
+                Measurement.Refresh(ref dgvMeasurement, ref dataManager);
+                chart.Refresh(ref dataManager);
+            }
+        }
+
+        /// <summary>
+        /// Positions whose weight series is unticked leave the statistics, as they leave the
+        /// report's result rows.
+        /// </summary>
+        private void Chart_LegendEditedEvent(object sender, EventArgs e)
+        {
+            dgvStatisticEditor.CurrentCell = null;
+            foreach (DataGridViewRow row in dgvStatisticEditor.Rows)
+            {
+                string position = row.Cells["position"].Value?.ToString();
+                var series = chartControl.Series[position == "R" ? Graph.Reference : string.Format(Graph.Position, position)];
+                row.Visible = series == null || series.CheckedInLegend;
+            }
+            Statistic.Refresh(ref dataManager, ref splitContainerStatistic);
+        }
+
+        #endregion
+
+        #region Grid events
+
+        private void RefreshResultAndStatistic()
+        {
+            if (isRefreshing) return;
+            isRefreshing = true;
+            try
+            {
+                Result.Refresh(ref dgvResult, ref dataManager);
+                Statistic.Refresh(ref dataManager, ref splitContainerStatistic);
+            }
+            finally
+            {
+                isRefreshing = false;
+            }
+        }
+
+        private void dgvDataInfo_CellContentClick(object sender, DataGridViewCellEventArgs e) => DataInfo.CellContentClick(ref dataManager, sender, e);
+
+        private void dgvResult_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e) => Result.CellFormatting(ref dgvResult, e);
+
+        private void dgvResult_CellPainting(object sender, DataGridViewCellPaintingEventArgs e) => Result.CellPainting(ref dgvResult, e);
+
+        private void dgvResult_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e) => Result.EditingControlShowing(ref dgvResult, e);
+
+        private void dgvResultEditor_CurrentCellDirtyStateChanged(object sender, EventArgs e) => ResultEditor.CurrentCellDirtyStateChanged(ref dgvResultEditor, e);
+
+        private void dgvResultEditorAdditional_CurrentCellDirtyStateChanged(object sender, EventArgs e) => ResultEditorAdditional.CurrentCellDirtyStateChanged(ref dgvResultEditorAdditional, e);
+
+        private void dgvResultEditorAdditional_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e) => ResultEditorAdditional.CellFormatting(ref dgvResultEditorAdditional, e);
+
+        private void dgvResultEditor_CellValueChanged(object sender, DataGridViewCellEventArgs e) => RefreshResultAndStatistic();
+
+        private void dgvStatisticEditor_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e) => StatisticEditor.CellFormatting(ref dgvStatisticEditor, e);
+
+        /// <summary>
+        /// A new group name goes to the weighing-in list and the sample list before results and
+        /// statistics are worked out again.
+        /// </summary>
+        private void dgvStatisticEditor_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (isRefreshing || e.RowIndex < 0) return;
+            Weighinginlist.RefreshGroupNames();
+            Samplelist.RefreshGroupNames();
+            RefreshResultAndStatistic();
+        }
+
+        private void dgvWeighinginList_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e) => Weighinginlist.CellFormatting(ref dgvWeighinginList, e);
+
+        #endregion
+
+        #region Menu
+
+        private void tsmiOpenFromDrive_Click(object sender, EventArgs e) => dataManager.Open(DataManager.DataSource.DRIVE);
+
+        private void tsmiOpenFromPrepAsh_Click(object sender, EventArgs e) => dataManager.Open(DataManager.DataSource.PREPASH);
+
+        private void tsmiExit_Click(object sender, EventArgs e) => Close();
+
+        #endregion
+    }
+}
