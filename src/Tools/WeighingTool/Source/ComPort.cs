@@ -50,6 +50,36 @@ namespace prepDATA20.Tools.WeighingTool.Source
                 // would throw on an open port.
                 serialPort.Close();
                 serialPort.Open();
+                // Mono never raises SerialPort.DataReceived; there a thread polls for input instead.
+                if (Type.GetType("Mono.Runtime") != null)
+                {
+                    var port = serialPort;
+                    new System.Threading.Thread(() => PollDataReceived(port)) { IsBackground = true }.Start();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Stands in for the DataReceived event on Mono until the port closes; reading is left to
+        /// OnDataReceived, one line per call, and paused while ignoreReceiveEvent is set.
+        /// </summary>
+        private void PollDataReceived(SerialPort port)
+        {
+            while (port.IsOpen)
+            {
+                try
+                {
+                    if (!ignoreReceiveEvent && port.BytesToRead > 0)
+                    {
+                        OnDataReceived(port, null);
+                        continue;
+                    }
+                }
+                catch (Exception)
+                {
+                    // The port was closed meanwhile; the loop ends.
+                }
+                System.Threading.Thread.Sleep(20);
             }
         }
 
