@@ -3,6 +3,7 @@
 // zoom with the mouse wheel and scroll by dragging, and shows a crosshair label near a point.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraCharts.Native;
@@ -23,7 +24,7 @@ namespace DevExpress.XtraCharts
         public bool NewCheckState { get; }
     }
 
-    public class ChartControl : Control, IChartContainer
+    public class ChartControl : Control, IChartContainer, ISupportInitialize
     {
         private readonly Chart chart = new Chart();
         private readonly ToolTip crosshair = new ToolTip();
@@ -52,6 +53,11 @@ namespace DevExpress.XtraCharts
 
         /// <summary>Every paint draws from the model, so there is nothing cached to clear.</summary>
         public void ClearCache() { }
+
+        /// <summary>The designer's initialization brackets; each setting takes effect at once, so nothing waits.</summary>
+        void ISupportInitialize.BeginInit() { }
+
+        void ISupportInitialize.EndInit() { }
 
         protected override void OnPaint(PaintEventArgs e) => chart.Draw(e.Graphics, ClientRectangle);
 

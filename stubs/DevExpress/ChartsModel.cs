@@ -35,7 +35,7 @@ namespace DevExpress.XtraCharts.Native
 
         public SeriesCollection Series { get; } = new SeriesCollection();
         public XYDiagram Diagram { get; private set; } = new XYDiagram();
-        public Legend Legend { get; private set; } = new Legend();
+        public Legend Legend { get; } = new Legend();
         /// <summary>The plot area of the last Draw.</summary>
         internal Rectangle Plot { get; private set; }
 
@@ -43,7 +43,8 @@ namespace DevExpress.XtraCharts.Native
         public void Assign(Chart source)
         {
             Diagram = source.Diagram.Clone();
-            Legend = source.Legend.Copy<Legend>();
+            Legend.Visibility = source.Legend.Visibility;
+            Legend.MarkerMode = source.Legend.MarkerMode;
             Series.Clear();
             foreach (Series series in source.Series)
                 Series.Add(series.Clone(axis => Diagram.Map(source.Diagram, axis)));
