@@ -1,6 +1,5 @@
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
 using prepDATA20.Utility;
 using System;
 using System.Collections.Generic;

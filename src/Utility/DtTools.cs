@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using DevExpress.XtraCharts;
 using prepDATA20.Module;
 
 namespace prepDATA20.Utility
@@ -187,6 +188,23 @@ namespace prepDATA20.Utility
             for (int i = dt.Rows.Count - 2; i >= 1; i--)
                 if (Equals(dt.Rows[i][columnName], dt.Rows[i - 1][columnName]) && Equals(dt.Rows[i][columnName], dt.Rows[i + 1][columnName]))
                     dt.Rows.RemoveAt(i);
+        }
+
+        /// <summary>
+        /// Keeps the rows whose position ("R" for the reference) has its weight series ticked in
+        /// the chart legend. Rows without a series stay.
+        /// </summary>
+        public static void FilterRows_CheckedInLegend(in SeriesCollection seriesCollection, in DataTable dt)
+        {
+            if (!dt.Columns.Contains("position"))
+                return;
+            for (int i = dt.Rows.Count - 1; i >= 0; i--)
+            {
+                string position = dt.Rows[i]["position"].ToString();
+                Series series = seriesCollection[position == "R" ? Graph.Reference : string.Format(Graph.Position, position)];
+                if (series != null && !series.CheckedInLegend)
+                    dt.Rows.RemoveAt(i);
+            }
         }
 
         private static void ReplaceColumn(DataTable dt, string name, Type type, Func<object, object> convert)
