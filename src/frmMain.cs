@@ -31,7 +31,7 @@ namespace prepDATA20
 
             chart = new Chart(ref chartControl);
             chart.LegendEditedEvent += Chart_LegendEditedEvent;
-            Report.Initialize(ref chartControl, ref dataManager);
+            //TMP Report.Initialize(ref chartControl, ref dataManager);
 
             SessionLogger.Initialize(ref dataManager);
             SessionLogger.LogApplicationStarted();
