@@ -1,3 +1,6 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+
 namespace prepDATA20.Utility
 {
     internal static class StringTools
@@ -13,6 +16,18 @@ namespace prepDATA20.Utility
             if (left.Length > space)
                 left = left.Substring(0, System.Math.Max(0, space));
             return left.PadRight(width - right.Length) + right;
+        }
+
+        /// <summary>
+        /// Whether Windows accepts the text as a file name: not blank, none of &lt;&gt;:"/\|?* or
+        /// control characters, no trailing dot or blank, no device name such as CON or COM1.
+        /// </summary>
+        public static bool IsValidWindowsFileName(this string name)
+        {
+            return !string.IsNullOrWhiteSpace(name)
+                && !name.Any(c => c < 32 || "<>:\"/\\|?*".Contains(c))
+                && !name.EndsWith(".") && !name.EndsWith(" ")
+                && !Regex.IsMatch(name, @"^(CON|PRN|AUX|NUL|COM[1-9]|LPT[1-9])(\..*)?$", RegexOptions.IgnoreCase);
         }
     }
 }

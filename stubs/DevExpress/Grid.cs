@@ -461,7 +461,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 var dc = new DataGridViewTextBoxColumn
                 {
-                    Tag = c, HeaderText = c.Caption, MinimumWidth = Math.Max(c.MinWidth, 2), Width = c.Width, FillWeight = Math.Max(c.Width, 1),
+                    Tag = c, HeaderText = c.Caption, MinimumWidth = Math.Max(c.MinWidth, 2), Width = Math.Max(c.Width, Math.Max(c.MinWidth, 2)), FillWeight = Math.Max(c.Width, 1),
                     AutoSizeMode = c.OptionsColumn.FixedWidth ? DataGridViewAutoSizeColumnMode.None : DataGridViewAutoSizeColumnMode.Fill,
                     Resizable = OptionsCustomization.AllowColumnResizing && c.OptionsColumn.AllowSize ? DataGridViewTriState.True : DataGridViewTriState.False,
                     SortMode = DataGridViewColumnSortMode.Programmatic,

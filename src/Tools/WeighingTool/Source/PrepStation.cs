@@ -28,6 +28,7 @@ namespace prepDATA20.Tools.WeighingTool.Source
             indicator = new Indicator(comPort);
             encoder = new Encoder(comPort);
             plate = new Plate(encoder, indicator);
+            plate.HasPositionReachedEvent += (sender, e) => HasPositionReachedEvent?.Invoke(this, e);
             dataflash = new DataFlash(comPort);
         }
 

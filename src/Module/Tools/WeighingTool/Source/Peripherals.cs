@@ -14,8 +14,9 @@ namespace prepDATA20.Module.Tools.WeighingTool.Source
         }
 
         /// <summary>
-        /// The balance goes first; if it fails, the rotary unit is not tried. Nothing is
-        /// disconnected here, because Start does that on false.
+        /// The balance goes first; if it fails, the rotary unit is not tried, and without a chosen
+        /// rotary unit only the balance is connected. Nothing is disconnected here, because Start
+        /// does that on false.
         /// </summary>
         public bool Connect()
         {   
@@ -23,7 +24,7 @@ namespace prepDATA20.Module.Tools.WeighingTool.Source
             {
                 return false;
             }
-            if (!prepStation.Connect())
+            if (HasPrepStation() && !prepStation.Connect())
             {
                 return false;
             }
