@@ -11,8 +11,6 @@ namespace DevExpress.Utils
     public class DXMouseEventArgs : MouseEventArgs
     {
         public DXMouseEventArgs(MouseButtons button, int clicks, int x, int y, int delta) : base(button, clicks, x, y, delta) { }
-
-        public bool Handled { get; set; }
     }
 
     /// <summary>Colors, font and text alignment of one visual element; each control reads the ones it applies.</summary>
