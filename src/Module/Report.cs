@@ -186,12 +186,12 @@ namespace prepDATA20.Module
 
         private static DataTable GetDtReportPowerblackout()
         {
-            return prepDATA20.Module.DataGrid.Powerblackout.GetDtReport().SetTableName("dtReportPowerblackout");
+            return prepDATA20.Module.Powerblackout.GetDtReport().SetTableName("dtReportPowerblackout");
         }
 
         private static DataTable GetDtReportVolatilecorrection()
         {
-            return prepDATA20.Module.DataGrid.Volatilecorrection.GetDtReport().SetTableName("dtReportVolatilecorrection");
+            return prepDATA20.Module.Volatilecorrection.GetDtReport().SetTableName("dtReportVolatilecorrection");
         }
 
         private static DataTable GetDtReportWeighinginlistinfo()
