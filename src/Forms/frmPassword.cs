@@ -1,51 +1,49 @@
+using System;
+using System.Drawing;
 using System.Windows.Forms;
 using prepDATA20.Module.Tools.WeighingTool;
 
 namespace prepDATA20.Forms
 {
     /// <summary>
-    /// Asks for the password of the user. OK once it is right; after the last wrong attempt, or when
-    /// the user is already locked for this session, it closes with Cancel.
+    /// Asks for the password of the chosen user. Closes with OK on the right password while attempts
+    /// remain; after the last failed attempt it closes with Cancel, and the user stays locked for
+    /// this session (every later attempt fails).
     /// </summary>
     public class frmPassword : Form
     {
+        private readonly string userName;
+        private readonly User user;
+        private readonly TextBox tbPassword = new TextBox { Location = new Point(12, 12), Size = new Size(250, 20), UseSystemPasswordChar = true, Name = "tbPassword" };
+        private readonly Button btnOk = new Button { Location = new Point(106, 42), Size = new Size(75, 24), Text = "OK", Name = "btnOk" };
+        private readonly Button btnCancel = new Button { Location = new Point(187, 42), Size = new Size(75, 24), Text = "Cancel", DialogResult = DialogResult.Cancel, Name = "btnCancel" };
+
         public frmPassword(string userName, User user)
         {
-            Text = "Password";
-            ClientSize = new System.Drawing.Size(300, 95);
+            this.userName = userName;
+            this.user = user;
+            Text = $"Password - {userName}";
+            ClientSize = new Size(274, 78);
             FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = ShowIcon = false;
+            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            var lblUser = new Label { Text = $"Password of {userName}:", Left = 12, Top = 12, Width = 276 };
-            var tbPassword = new TextBox { Name = "tbPassword", UseSystemPasswordChar = true, Left = 12, Top = 32, Width = 276 };
-            var btnOk = new Button { Text = "OK", Left = 132, Top = 62 };
-            var btnCancel = new Button { Text = "Cancel", Left = 213, Top = 62, DialogResult = DialogResult.Cancel };
+            Controls.AddRange(new Control[] { tbPassword, btnOk, btnCancel });
             AcceptButton = btnOk;
             CancelButton = btnCancel;
-            Controls.AddRange(new Control[] { lblUser, tbPassword, btnOk, btnCancel });
+            btnOk.Click += btnOk_Click;
+        }
 
-            Shown += (s, e) =>
+        private void btnOk_Click(object sender, EventArgs e)
+        {
+            if (user.GetRemainingAttempts(userName) > 0 && user.IsPasswordCorrect(userName, tbPassword.Text))
             {
-                if (user.GetRemainingAttempts(userName) <= 0)
-                {
-                    MessageBox.Show("The user is locked for this session.", "Incorrect Password", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                    DialogResult = DialogResult.Cancel;
-                }
-            };
-            btnOk.Click += (s, e) =>
-            {
-                if (user.IsPasswordCorrect(userName, tbPassword.Text))
-                {
-                    DialogResult = DialogResult.OK;
-                    return;
-                }
-                user.HandleInvalidPassword(userName, out int remainingAttempts);
-                if (remainingAttempts <= 0)
-                {
-                    DialogResult = DialogResult.Cancel;
-                }
-                tbPassword.Clear();
-            };
+                DialogResult = DialogResult.OK;
+                return;
+            }
+            user.HandleInvalidPassword(userName, out int remainingAttempts);
+            tbPassword.Clear();
+            if (remainingAttempts <= 0)
+                DialogResult = DialogResult.Cancel;
         }
     }
 }

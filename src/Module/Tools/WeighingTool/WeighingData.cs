@@ -134,6 +134,8 @@ namespace prepDATA20.Module.Tools.WeighingTool
             bool selected = PrepASH.Select("Select prepASH");
             if (selected)
             {
+                // The lists come from and go to the instrument, also after a backup file was open.
+                DatabaseManager.IsLocalDatabase = false;
                 string prepAshUser = databaseData.GetDtState().AsEnumerable().Select(row => row.Field<string>("user")).FirstOrDefault();
                 // PRODUCTION is refused here, although User.Select would accept it without a
                 // password.
