@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using prepDATA20.Module;
 using prepDATA20.Module.DataGrid;
@@ -31,7 +32,7 @@ namespace prepDATA20
 
             chart = new Chart(ref chartControl);
             chart.LegendEditedEvent += Chart_LegendEditedEvent;
-            //TMP Report.Initialize(ref chartControl, ref dataManager);
+            Report.Initialize(ref chartControl, ref dataManager);
 
             SessionLogger.Initialize(ref dataManager);
             SessionLogger.LogApplicationStarted();
@@ -80,11 +81,23 @@ namespace prepDATA20
                 Powerblackout.Refresh(dataManager, dgvPowerblackout);
                 SystemInfo.Refresh(dataManager, dgvSystemInfo);
                 chart.Refresh(ref dataManager);
+                AutoResizeRows();
             }
             finally
             {
                 isRefreshing = false;
             }
+        }
+
+        /// <summary>
+        /// Mono does not size rows to the lines of their cells as they are added, so the grids
+        /// with several lines per cell get their row heights after each refresh.
+        /// </summary>
+        private void AutoResizeRows()
+        {
+            foreach (DataGridView dgv in splitContainerStatistic.Panel2.Controls.Cast<Control>().SelectMany(panel => panel.Controls.OfType<DataGridView>()).Append(dgvResult))
+                foreach (DataGridViewRow row in dgv.Rows)
+                    row.Height = row.Cells.Cast<DataGridViewCell>().Max(cell => (cell.Value?.ToString() ?? "").Split('\n').Length) * (dgv.Font.Height + 2) + 8;
         }
 
         private void DataManager_UpdateLiveWatchDgvAndChartEvent(object sender, bool hasNewData)
@@ -125,6 +138,7 @@ namespace prepDATA20
             {
                 Result.Refresh(ref dgvResult, ref dataManager);
                 Statistic.Refresh(ref dataManager, ref splitContainerStatistic);
+                AutoResizeRows();
             }
             finally
             {
@@ -134,7 +148,14 @@ namespace prepDATA20
 
         private void dgvDataInfo_CellContentClick(object sender, DataGridViewCellEventArgs e) => DataInfo.CellContentClick(ref dataManager, sender, e);
 
-        private void dgvResult_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e) => Result.CellFormatting(ref dgvResult, e);
+        /// <summary>
+        /// Mono formats a new row's cells before their values are set; such a pass is skipped,
+        /// the row is formatted again when it is painted.
+        /// </summary>
+        private void dgvResult_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            if (e.Value != null) Result.CellFormatting(ref dgvResult, e);
+        }
 
         private void dgvResult_CellPainting(object sender, DataGridViewCellPaintingEventArgs e) => Result.CellPainting(ref dgvResult, e);
 
@@ -148,7 +169,10 @@ namespace prepDATA20
 
         private void dgvResultEditor_CellValueChanged(object sender, DataGridViewCellEventArgs e) => RefreshResultAndStatistic();
 
-        private void dgvStatisticEditor_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e) => StatisticEditor.CellFormatting(ref dgvStatisticEditor, e);
+        private void dgvStatisticEditor_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            if (e.Value != null) StatisticEditor.CellFormatting(ref dgvStatisticEditor, e);
+        }
 
         /// <summary>
         /// A new group name goes to the weighing-in list and the sample list before results and
@@ -162,7 +186,10 @@ namespace prepDATA20
             RefreshResultAndStatistic();
         }
 
-        private void dgvWeighinginList_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e) => Weighinginlist.CellFormatting(ref dgvWeighinginList, e);
+        private void dgvWeighinginList_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            if (e.Value != null) Weighinginlist.CellFormatting(ref dgvWeighinginList, e);
+        }
 
         #endregion
 
@@ -172,7 +199,51 @@ namespace prepDATA20
 
         private void tsmiOpenFromPrepAsh_Click(object sender, EventArgs e) => dataManager.Open(DataManager.DataSource.PREPASH);
 
+        private void tsmiLiveWatch_Click(object sender, EventArgs e) => dataManager.Open(DataManager.DataSource.LIVEWATCH);
+
+        private void tsmiReport_Click(object sender, EventArgs e) => Report.Create();
+
+        private void tsmiExportXls_Click(object sender, EventArgs e) => new ExportXLS(ref dataManager).Export();
+
         private void tsmiExit_Click(object sender, EventArgs e) => Close();
+
+        private async void tsmiCheckForUpdates_Click(object sender, EventArgs e)
+        {
+            FirmwareUpdate.UpdateCheckResult result = await FirmwareUpdate.RefreshVersionsAsync();
+            if (result != FirmwareUpdate.UpdateCheckResult.Success)
+            {
+                string reason = result switch
+                {
+                    FirmwareUpdate.UpdateCheckResult.NoInternetConnection => "There is no connection to the update server.",
+                    FirmwareUpdate.UpdateCheckResult.Timeout => "The update server did not answer in time.",
+                    FirmwareUpdate.UpdateCheckResult.RateLimitExceeded => "The update server refused too many requests; try again later.",
+                    FirmwareUpdate.UpdateCheckResult.InvalidResponse => "The update server sent an answer that could not be read.",
+                    _ => "An unknown error occurred.",
+                };
+                MessageBox.Show($"The check for updates failed.\r\n{reason}", "Check for Updates", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+
+            MessageBox.Show(await FirmwareUpdate.IsNewerVersionAvailableAsync()
+                    ? $"A newer version is available: {FirmwareUpdate.latestVersion}\r\nInstalled: {FirmwareUpdate.currentVersion}"
+                    : $"prepDATA is up to date.\r\nInstalled: {FirmwareUpdate.currentVersion}",
+                "Check for Updates", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        private async void tsmiReleaseNotes_Click(object sender, EventArgs e)
+        {
+            string filePath;
+            try
+            {
+                filePath = await FirmwareUpdate.GetReleaseNotesAsync();
+            }
+            catch (Exception ex)
+            {
+                SessionLogger.LogErrorAndShowMessageBox(ex, "The release notes could not be fetched. Check the connection to the internet.");
+                return;
+            }
+            new Forms.frmPdfViewer(filePath, "Release Notes").Show(this);
+        }
 
         #endregion
     }

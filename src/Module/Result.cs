@@ -77,7 +77,7 @@ namespace prepDATA20.Module
 
             using (Font font = new Font(e.CellStyle.Font.FontFamily, e.CellStyle.Font.Size))
             {
-                // AppendLine in CreateStringForColumn produces these separators, one line per
+                // CreateStringForColumn ends each result with these separators, one line per
                 // result.
                 string[] lines = e.Value.ToString().Split(new string[] { "\r\n" }, StringSplitOptions.None);
                 float y = e.CellBounds.Top + 3;
@@ -862,9 +862,9 @@ namespace prepDATA20.Module
                 // NaN becomes an empty line, so line counts stay aligned across the result
                 // columns.
                 if (dtRow[columnIndex].ToString() == double.NaN.ToString())
-                    sb.AppendLine("");
+                    sb.Append("\r\n");
                 else
-                    sb.AppendLine(dtRow[columnIndex].ToString());
+                    sb.Append(dtRow[columnIndex].ToString()).Append("\r\n");
             }
 
             // Drops the final line break so no empty last line is painted.

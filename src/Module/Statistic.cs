@@ -185,9 +185,9 @@ namespace prepDATA20.Module
                                 // hold the same result as row i2 of Tables[0]. A shorter position
                                 // table throws, and the outer catch then returns only the groups
                                 // finished so far.
-                                tmp_initial.AppendLine(dtx1.Rows[i2]["initial"].ToString());
-                                tmp_endValue.AppendLine(dtx1.Rows[i2]["endValue"].ToString());
-                                tmp_result.AppendLine(dtx1.Rows[i2]["result"].ToString());
+                                tmp_initial.Append(dtx1.Rows[i2]["initial"].ToString()).Append("\r\n");
+                                tmp_endValue.Append(dtx1.Rows[i2]["endValue"].ToString()).Append("\r\n");
+                                tmp_result.Append(dtx1.Rows[i2]["result"].ToString()).Append("\r\n");
                                 // The name comes from the last position read and replaces the one
                                 // taken from Tables[0].
                                 resultName = dtx1.Rows[i2]["resultName"].ToString();

@@ -85,8 +85,8 @@ namespace prepDATA20.Utility
         public static void SetFirstRowAsHeader(DataTable dt)
         {
             object[] names = dt.Rows[0].ItemArray;
-            for (int i = 0; i < dt.Columns.Count; i++)
-                dt.Columns[i].ColumnName = "\0" + i;
+            foreach (DataColumn column in dt.Columns)
+                column.ColumnName = Guid.NewGuid().ToString();
             for (int i = 0; i < dt.Columns.Count; i++)
                 dt.Columns[i].ColumnName = UniqueName(dt, names[i].ToString());
             dt.Rows.RemoveAt(0);
@@ -159,8 +159,10 @@ namespace prepDATA20.Utility
 
         /// <summary>
         /// Numeric columns named as the instrument's Unix-second columns become DateTime columns
-        /// in local time. Text columns and a null table are left alone. keepOriginal keeps a
-        /// converted column at its original place; otherwise it moves to the end of the table.
+        /// in local time; the instrument's daylightSavingTime flag that travels with them is
+        /// taken out, as the local time holds it. Text columns and a null table are left alone.
+        /// keepOriginal keeps a converted column at its original place; otherwise it moves to the
+        /// end of the table.
         /// </summary>
         public static void Convert_UnixSeconds_To_LocalDateTime(ref DataTable dt, bool keepOriginal = false)
         {
@@ -173,6 +175,8 @@ namespace prepDATA20.Utility
                     ReplaceColumn(dt, name, typeof(DateTime), v => v.Convert_UnixSeconds_To_LocalDateTime());
                     if (!keepOriginal)
                         dt.Columns[name].SetOrdinal(dt.Columns.Count - 1);
+                    if (dt.Columns.Contains("daylightSavingTime"))
+                        dt.Columns.Remove("daylightSavingTime");
                 }
             }
         }
@@ -212,7 +216,7 @@ namespace prepDATA20.Utility
             if (!dt.Columns.Contains(name))
                 return;
             DataColumn old = dt.Columns[name];
-            DataColumn column = new DataColumn(name + "\0", type);
+            DataColumn column = new DataColumn(Guid.NewGuid().ToString(), type);
             dt.Columns.Add(column);
             column.SetOrdinal(old.Ordinal);
             foreach (DataRow row in dt.Rows)

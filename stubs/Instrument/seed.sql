@@ -11,7 +11,7 @@
 --   ana-2026-03-10-live  'Sludge LOI (running)', running now: rows in measurementtemp, state.
 -- Stored results (measurementresult) equal what the program computes, except ONE:
 --   ana-2026-01-12-loi, position 3, 'LOI 550' [%] is stored 0.012 too high ("Difference in results").
--- User passwords: see the TODO markers in user_user1_user / user_user4_user.
+-- User passwords: see user_user1_user / user_user4_user.
 
 -- ---------------------------------------------------------------- methods
 INSERT INTO methodinformation (methodId, methodName, author, creationDate, methodTyp, status, checkweigher, tolerance, nominalValue, percentMax, weighingMax, weighingMin, exhaustionStartTemperature, openingTemperature, closingTemperature, acousticSignal, coolingTime, moistureSteps) VALUES
@@ -419,8 +419,8 @@ INSERT INTO log_audittrail (nr, entry, datetime, msg) VALUES
   (202, 1012, '2026-07-08 08:10:00', 'Analysis ''Coal proximate 2026-07-08'' finished');
 -- ---------------------------------------------------------------- users
 -- id 1 holds the password as the hex string that the program's CryptoHandler.DecryptHexString reads;
--- '' = no password. TODO: replace TODO_CRYPTOHANDLER_HEX_USER1 / _USER4 with the hex strings that the
--- program's CryptoHandler produces for the test users' passwords (no plaintext is stored here).
+-- '' = no password. The hex strings were made with the program's CryptoHandler from the test
+-- passwords "anna-2026" (Anna Schmidt) and "dora-2010" (Dora Expired).
 INSERT INTO user_global_user (id, value, editable) VALUES
   (17, '3650', 1),
   (18, '3', 1),
@@ -435,7 +435,7 @@ INSERT INTO user_administrator_user (id, value, editable) VALUES
   (57, '1735689600', 0);
 INSERT INTO user_user1_user (id, value, editable) VALUES
   (0, 'Anna Schmidt', 1),
-  (1, 'TODO_CRYPTOHANDLER_HEX_USER1', 1),
+  (1, '88A44731D0E55474331344BFDFAA8BD8', 1),
   (2, '1', 1),
   (54, 'false', 1),
   (55, 'false', 1),
@@ -459,7 +459,7 @@ INSERT INTO user_user3_user (id, value, editable) VALUES
   (57, '1767345000', 0);
 INSERT INTO user_user4_user (id, value, editable) VALUES
   (0, 'Dora Expired', 1),
-  (1, 'TODO_CRYPTOHANDLER_HEX_USER4', 1),
+  (1, 'D0015E433B2C9CB71AB0B99961F5A0C6', 1),
   (2, '2', 1),
   (54, 'false', 1),
   (55, 'false', 1),
