@@ -7,7 +7,6 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 
 using prepDATA20.Module;
-using prepDATA20.Module.Tools;
 using prepDATA20.Utility;
 
 namespace prepDATA20.Tools.AuditTrail

@@ -237,7 +237,7 @@ namespace prepDATA20.Tools.AuditTrail.Source
         {
             using (SQLiteConnection sqliteConnection = SQLiteAccess.GetSQLiteConnection())
             {
-                string insertCommand = "INSERT INTO systeminfo_audittrail (id, serialNumber) VALUES (@id, @serialNumber)";
+                string insertCommand = "INSERT INTO info (id, serialNumber) VALUES (@id, @serialNumber)";
 
                 using (SQLiteCommand command = new SQLiteCommand(insertCommand, sqliteConnection))
                 {
@@ -253,11 +253,11 @@ namespace prepDATA20.Tools.AuditTrail.Source
         }
 
         /// <summary>
-        /// Executes an SQL command to create table systeminfo_audittrail for storing audit trail instance values, system id and serial number.
+        /// Executes an SQL command to create table info for storing audit trail instance values, system id and serial number.
         /// </summary>
         private void Create_AudittrailInfo_DbTable()
         {
-            string createDb_audittrail_systeminfo = @"CREATE TABLE systeminfo_audittrail (
+            string createDb_audittrail_systeminfo = @"CREATE TABLE info (
                                                             id INTEGER PRIMARY KEY,
                                                             serialNumber TEXT
                                                         );";

@@ -1,0 +1,86 @@
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using prepDATA20.Module;
+using prepDATA20.Tools.AuditTrail;
+using Xunit;
+
+namespace prepDATA20.Tests
+{
+    /// <summary>Needs the instrument stand-in (stubs/Instrument/start.sh) on 127.0.0.1.</summary>
+    public class AuditTrailTests
+    {
+        private static Task Run(frmAuditTrailViewer form, bool export)
+        {
+            AuditTrailViewer viewer = DialogDriver.Field<AuditTrailViewer>(form, "auditTrailViewer");
+            return export ? viewer.ExportAsync() : viewer.ImportAsync();
+        }
+
+        private static string[] Rows(frmAuditTrailViewer form) =>
+            ((DataTable)DialogDriver.Field<GridControl>(form, "gdcAuditTrail").DataSource).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray();
+
+        private static string Source(frmAuditTrailViewer form) => DialogDriver.Field<LabelControl>(form, "lblSource").Text;
+
+        [Fact]
+        public void ImportFromInstrumentShowsEntriesNewestFirstWithDeviceName_AndExportedFileImportsTheSame()
+        {
+            DatabaseData databaseData = new DatabaseData();
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            using (DialogDriver driver = new DialogDriver())
+            using (frmAuditTrailViewer form = new frmAuditTrailViewer(ref databaseData))
+            {
+                form.Show();
+                driver.On("frmAuditTrailImport", f => DialogDriver.Click(f, "btnSelectLocation"))
+                    .On("frmSelectPrepASH", f =>
+                    {
+                        DialogDriver.Field<CheckEdit>(f, "cbIPAddress").Checked = true;
+                        DialogDriver.Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
+                        DialogDriver.Click(f, "btnSelect");
+                    })
+                    .On("frmAuditTrailImport", f => DialogDriver.Click(f, "btnImport"));
+                DialogDriver.Wait(Run(form, false));
+
+                string[] fromInstrument = Rows(form);
+                int[] entries = fromInstrument.Select(r => int.Parse(r.Split('|')[0])).ToArray();
+                Assert.True(entries.Length > 1);
+                Assert.Equal(entries.OrderByDescending(e => e), entries);
+                Assert.Equal("PREPASH0001234 (127.0.0.1)", Source(form));
+
+                driver.OnFile("Export to Drive", file + ".dat", "Save").OnMessage();
+                DialogDriver.Wait(Run(form, true));
+                Assert.Equal(new[] { "Audit trail was exported successfully." }, driver.Messages);
+
+                driver.On("frmAuditTrailImport", f =>
+                    {
+                        DialogDriver.Choose(DialogDriver.Field<ComboBox>(f, "cbImportLocationType"), 1);
+                        DialogDriver.Click(f, "btnSelectLocation");
+                    })
+                    .OnFile("Select File", file + "_audit.dat", "Open")
+                    .On("frmAuditTrailImport", f => DialogDriver.Click(f, "btnImport"));
+                DialogDriver.Wait(Run(form, false));
+
+                Assert.Equal(fromInstrument, Rows(form));
+                Assert.Equal("PREPASH0001234 (" + Path.GetFileName(file) + "_audit.dat)", Source(form));
+            }
+            File.Delete(file + "_audit.dat");
+        }
+
+        [Fact]
+        public void ExportWithNoDataSaysSo()
+        {
+            DatabaseData databaseData = new DatabaseData();
+            using (DialogDriver driver = new DialogDriver())
+            using (frmAuditTrailViewer form = new frmAuditTrailViewer(ref databaseData))
+            {
+                form.Show();
+                driver.OnMessage();
+                DialogDriver.Wait(Run(form, true));
+                Assert.Equal(new[] { "There is no data to export." }, driver.Messages);
+            }
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Xunit;
+
+namespace prepDATA20.Tests
+{
+    /// <summary>
+    /// Answers the program's modal dialogs in tests: on each timer tick the next queued step acts on
+    /// the topmost open form if its type name or title matches. Mono shows message boxes and file
+    /// dialogs as forms too.
+    /// </summary>
+    internal sealed class DialogDriver : IDisposable
+    {
+        private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+        private readonly Queue<KeyValuePair<string, Action<Form>>> steps = new Queue<KeyValuePair<string, Action<Form>>>();
+        private readonly Stopwatch idle = Stopwatch.StartNew();
+
+        public List<string> Messages { get; } = new List<string>();
+
+        public DialogDriver()
+        {
+            // The program's awaits then resume on this thread, through the message loop.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            timer.Tick += (s, e) =>
+            {
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                if (top != null && steps.Count > 0 && (top.GetType().Name == steps.Peek().Key || top.Text == steps.Peek().Key))
+                {
+                    idle.Restart();
+                    steps.Dequeue().Value(top);
+                }
+                else if (top != null && top.Modal && idle.Elapsed.TotalSeconds > 30)
+                {
+                    // A dialog nobody answers would block the test for ever.
+                    idle.Restart();
+                    top.Close();
+                }
+            };
+            timer.Start();
+        }
+
+        public DialogDriver On(string formTypeOrTitle, Action<Form> act)
+        {
+            steps.Enqueue(new KeyValuePair<string, Action<Form>>(formTypeOrTitle, act));
+            return this;
+        }
+
+        /// <summary>Keeps the text of the next message box and answers OK.</summary>
+        public DialogDriver OnMessage() => On("MessageBoxForm", f => { Messages.Add(Field<string>(f, "msgbox_text")); Click(f, "OK"); });
+
+        /// <summary>Types path into the next file dialog titled title and confirms it.</summary>
+        public DialogDriver OnFile(string title, string path, string button) => On(title, f =>
+        {
+            All(f).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
+            Click(f, button);
+        });
+
+        public static T Field<T>(object o, string name) =>
+            (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        /// <summary>Clicks after the tick, so a dialog that the click opens runs in the message loop.</summary>
+        public static void Click(Form form, string nameOrText)
+        {
+            Button button = All(form).OfType<Button>().First(b => b.Name == nameOrText || b.Text == nameOrText);
+            form.BeginInvoke((Action)button.PerformClick);
+        }
+
+        /// <summary>Picks an item as the user does, so SelectionChangeCommitted is raised.</summary>
+        public static void Choose(ComboBox comboBox, int index)
+        {
+            comboBox.SelectedIndex = index;
+            typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(comboBox, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>Pumps messages until the task has ended.</summary>
+        public static void Wait(Task task)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!task.IsCompleted && watch.Elapsed.TotalSeconds < 60)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(task.IsCompleted, "timed out");
+        }
+
+        private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+
+        public void Dispose() => timer.Dispose();
+    }
+}
