@@ -1,4 +1,5 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using prepDATA20.Module;
@@ -8,65 +9,77 @@ namespace prepDATA20.Tests
 {
     /// <summary>
     /// Opening and showing an analysis as the main window does it, against the instrument stand-in
-    /// (stubs/Instrument, see README) and a backup file of its data.
+    /// (stubs/Instrument/start.sh on 127.0.0.1) and a backup file of its data.
     /// </summary>
     public class AnalysisTests
     {
-        private static frmMain OpenAnalysis(DataManager.DataSource source, string measurementId, out string prompt)
+        /// <summary>
+        /// A backup file of the instrument stand-in's data, made with the program's CryptoHandler.
+        /// </summary>
+        internal static string NewBackupFile()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "prepDATA20.Tests", "PREPASH0001234_analyses.dat");
+            BackupFile.Program.Make(path);
+            return path;
+        }
+
+        /// <summary>
+        /// Opens the analysis through the File menu's path: the file or instrument dialog, then
+        /// the analysis list; the session log's prompt is answered with No.
+        /// </summary>
+        internal static frmMain OpenAnalysis(DialogDriver driver, DataManager.DataSource source, string measurementId)
         {
             frmMain form = new frmMain();
             form.Show();
             if (source == DataManager.DataSource.DRIVE)
-                TestUtil.AnswerFileDialog(TestUtil.NewBackupFile());
+                driver.OnFile("Open from Drive", NewBackupFile(), "Open");
             else
-                TestUtil.WhenShown<frmSelectPrepASH>(f =>
+                driver.On("frmSelectPrepASH", f =>
                 {
-                    TestUtil.Get<CheckBox>(f, "cbIPAddress").Checked = true;
-                    TestUtil.Get<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
-                    TestUtil.Get<Button>(f, "btnSelect").PerformClick();
+                    DialogDriver.Field<CheckBox>(f, "cbIPAddress").Checked = true;
+                    DialogDriver.Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
+                    DialogDriver.Click(f, "btnSelect");
                 });
-            TestUtil.WhenShown<frmSelectData>(f =>
+            driver.On("frmSelectData", f =>
             {
-                DataGridView dgv = TestUtil.Get<DataGridView>(f, "dgvSelectData");
+                DataGridView dgv = DialogDriver.Field<DataGridView>(f, "dgvSelectData");
                 dgv.CurrentCell = dgv.Rows.Cast<DataGridViewRow>().First(r => r.Cells["measurementId"].Value.ToString() == measurementId).Cells[1];
-                TestUtil.Get<Button>(f, "btnOpen").PerformClick();
-            });
-            string shown = null;
-            TestUtil.AnswerMessageBox("while processing the data", "No", text => shown = text);
+                DialogDriver.Click(f, "btnOpen");
+            }).OnMessage("No");
 
-            Assert.True(TestUtil.Get<DataManager>(form, "dataManager").Open(source));
-            Application.DoEvents();
-            prompt = shown;
+            Assert.True(DialogDriver.Field<DataManager>(form, "dataManager").Open(source));
             return form;
         }
 
-        private static string Cell(frmMain form, string grid, int row, string column) => TestUtil.Get<DataGridView>(form, grid).Rows[row].Cells[column].Value.ToString();
+        private static string Cell(frmMain form, string grid, int row, string column) => DialogDriver.Field<DataGridView>(form, grid).Rows[row].Cells[column].Value.ToString();
 
         [Fact]
         public void InstrumentAnalysisShowsItsResultsAndWarnsOfAStoredResultThatDiffers()
         {
-            using (frmMain form = OpenAnalysis(DataManager.DataSource.PREPASH, "ana-2026-01-12-loi", out string prompt))
+            using (DialogDriver driver = new DialogDriver())
+            using (frmMain form = OpenAnalysis(driver, DataManager.DataSource.PREPASH, "ana-2026-01-12-loi"))
             {
                 // Loss in %, loss and residue in ‰ and g, from the stand-in's weights.
                 Assert.Equal("1.621\r\n39.127\r\n9.564\r\n16.21\r\n0.5864\r\n97.22\r\n0.1457", Cell(form, "dgvResult", 0, "result"));
                 // Position 3's stored "LOI 550" is 43.394, the weights give 43.382.
                 Assert.Equal("43.382", Cell(form, "dgvResult", 2, "result").Split('\n')[1].Trim());
-                Assert.StartsWith("A warning occurred", prompt);
+                Assert.StartsWith("A warning occurred", driver.Messages.Single());
                 foreach (string grid in new[] { "dgvMeasurement", "dgvMethod", "dgvMethodInfo", "dgvSamplelist", "dgvWeighinginList", "dgvWeighinginListInfo", "dgvPowerblackout", "dgvMeasurementstop", "dgvSystemInfo" })
-                    Assert.True(TestUtil.Get<DataGridView>(form, grid).Rows.Count > 0, grid);
+                    Assert.True(DialogDriver.Field<DataGridView>(form, grid).Rows.Count > 0, grid);
             }
         }
 
         [Fact]
         public void CoalBackupFileShowsTheAstmResultsWithTheVolatileCorrection()
         {
-            using (frmMain form = OpenAnalysis(DataManager.DataSource.DRIVE, "ana-2026-07-08-coal", out string prompt))
+            using (DialogDriver driver = new DialogDriver())
+            using (frmMain form = OpenAnalysis(driver, DataManager.DataSource.DRIVE, "ana-2026-07-08-coal"))
             {
                 // Moisture, corrected volatile, ash and fixed carbon in %, then moisture and ash in g.
                 Assert.StartsWith("4.159\r\n35.754\r\n10.524\r\n53.722\r\n0.0421\r\n0.1021", Cell(form, "dgvResult", 0, "result"));
-                Assert.Null(prompt);
-                Assert.True(TestUtil.Get<DataGridView>(form, "dgvVolatilecorrection").Rows.Count > 0);
-                Assert.True(TestUtil.Get<DataGridView>(form, "dgvCalibrationinformation").Rows.Count > 0);
+                Assert.Empty(driver.Messages);
+                Assert.True(DialogDriver.Field<DataGridView>(form, "dgvVolatilecorrection").Rows.Count > 0);
+                Assert.True(DialogDriver.Field<DataGridView>(form, "dgvCalibrationinformation").Rows.Count > 0);
             }
         }
 
@@ -76,19 +89,18 @@ namespace prepDATA20.Tests
         [Fact]
         public void EditorsRecomputeResultsAndStatistics()
         {
-            using (frmMain form = OpenAnalysis(DataManager.DataSource.PREPASH, "ana-2026-01-12-loi", out _))
+            using (DialogDriver driver = new DialogDriver())
+            using (frmMain form = OpenAnalysis(driver, DataManager.DataSource.PREPASH, "ana-2026-01-12-loi"))
             {
                 DataRow Moisture(string group) => Statistic.GetDtReport().AsEnumerable().First(r => r["group"].ToString() == group && r["resultName"].ToString() == "Moisture");
                 // Positions 1 and 2 form group "Top": mean, sample std and rstd of 1.621 and 1.695.
-                Assert.Equal(("2", "1.6580\r\n0.0523\r\n3.156"), (Moisture("Top")["n"].ToString(), Moisture("Top")["result"].ToString()));
+                Assert.Equal(("2", "1.6580\n0.0523\n3.156"), (Moisture("Top")["n"].ToString(), Moisture("Top")["result"].ToString().Replace("\r", "")));
 
-                DataGridView groups = TestUtil.Get<DataGridView>(form, "dgvStatisticEditor");
-                groups.Rows[3].Cells["cluster"].Value = "Top";
+                DialogDriver.Field<DataGridView>(form, "dgvStatisticEditor").Rows[3].Cells["cluster"].Value = "Top";
                 Assert.Equal("3", Moisture("Top")["n"].ToString());
                 Assert.Equal("Top", Cell(form, "dgvWeighinginList", 3, "cluster"));
 
-                DataGridView editor = TestUtil.Get<DataGridView>(form, "dgvResultEditor");
-                editor.Rows[1].Cells["selected"].Value = false;
+                DialogDriver.Field<DataGridView>(form, "dgvResultEditor").Rows[1].Cells["selected"].Value = false;
                 Assert.DoesNotContain("LOI 550\r\n", Cell(form, "dgvResult", 0, "resultName"));
             }
         }
