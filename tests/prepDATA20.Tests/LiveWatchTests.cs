@@ -1,0 +1,85 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using prepDATA20.Module;
+using Xunit;
+
+namespace prepDATA20.Tests
+{
+    /// <summary>
+    /// Follows the stand-in's running analysis, moved on by stubs/Instrument/advance.sh.
+    /// </summary>
+    public class LiveWatchTests
+    {
+        private static Process Instrument(string script, string command)
+        {
+            string root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(LiveWatchTests).Assembly.Location), "../../../../.."));
+            return Process.Start(new ProcessStartInfo(Path.Combine(root, "stubs/Instrument", script), command) { UseShellExecute = false });
+        }
+
+        private static void PumpUntil(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed.TotalSeconds < 20)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(condition(), "timed out");
+        }
+
+        [Fact]
+        public void LiveWatchFollowsTheRunningAnalysis()
+        {
+            try
+            {
+                using (DialogDriver driver = new DialogDriver())
+                using (frmMain form = new frmMain())
+                {
+                    form.Show();
+                    DataManager dataManager = DialogDriver.Field<DataManager>(form, "dataManager");
+                    // Ticks every 0.3 s instead of 3 s.
+                    typeof(LiveWatch).GetField("timerInterval", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .SetValue(DialogDriver.Field<LiveWatch>(dataManager, "liveWatch"), 300);
+                    DataGridView measurement = DialogDriver.Field<DataGridView>(form, "dgvMeasurement");
+                    DataGridView dataInfo = DialogDriver.Field<DataGridView>(form, "dgvDataInfo");
+                    string State() => dataInfo.Columns.Contains("State") ? dataInfo.Rows[0].Cells["State"].Value.ToString() : "";
+
+                    driver.On("frmSelectPrepASH", f =>
+                    {
+                        DialogDriver.Field<CheckBox>(f, "cbIPAddress").Checked = true;
+                        DialogDriver.Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
+                        DialogDriver.Click(f, "btnSelect");
+                    });
+                    Assert.True(dataManager.Open(DataManager.DataSource.LIVEWATCH));
+                    int rows = measurement.Rows.Count;
+                    Assert.True(rows > 0);
+                    Assert.Equal("running", State());
+
+                    // The instrument measures on: new measurements with newer timestamps are shown.
+                    using (Process run = Instrument("advance.sh", "run 0.2"))
+                    {
+                        PumpUntil(() => measurement.Rows.Count > rows);
+
+                        // The analysis returns to idle: the watch resets and loads again.
+                        Instrument("advance.sh", "idle").WaitForExit();
+                        PumpUntil(() => State() == "no state");
+                        run.Kill();
+                    }
+
+                    // No newer timestamp: on the second stale tick the user is asked; Yes ends the watch.
+                    driver.OnMessage("Yes");
+                    PumpUntil(() => driver.Messages.Count == 1);
+                    Assert.StartsWith("The prepASH application is not running.", driver.Messages[0]);
+                    Assert.Equal(0, measurement.Rows.Count);
+                }
+            }
+            finally
+            {
+                Instrument("start.sh", "").WaitForExit();
+            }
+        }
+    }
+}
