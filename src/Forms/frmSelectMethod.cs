@@ -15,6 +15,7 @@ namespace prepDATA20.Forms
     public class frmSelectMethod : Form
     {
         private readonly BindingSource bdsSelectMethod = new BindingSource();
+        private readonly GridControl gdcSelectMethod = new GridControl { Dock = DockStyle.Fill };
         public string ReturnValueMethodId { get; private set; }
 
         public frmSelectMethod(in DataTable dt, in string caption)
@@ -23,7 +24,6 @@ namespace prepDATA20.Forms
             ClientSize = new System.Drawing.Size(600, 400);
             MaximizeBox = MinimizeBox = ShowIcon = false;
             StartPosition = FormStartPosition.CenterParent;
-            var gdcSelectMethod = new GridControl { Dock = DockStyle.Fill };
             var gdvSelectMethod = new GridView { GridControl = gdcSelectMethod };
             gdcSelectMethod.MainView = gdvSelectMethod;
             gdvSelectMethod.OptionsBehavior.Editable = false;

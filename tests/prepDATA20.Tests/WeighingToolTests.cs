@@ -1,12 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using MySqlConnector;
 using prepDATA20.Forms;
@@ -24,13 +23,17 @@ namespace prepDATA20.Tests
     /// </summary>
     public class WeighingToolTests : IDisposable
     {
-        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-        private readonly List<string> messages = new List<string>();
-        private readonly Queue<Func<Form, bool>> steps = new Queue<Func<Form, bool>>();
-        private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+        private readonly DialogDriver driver = new DialogDriver();
         private frmWeighingTool form;
 
-        private static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+        /// <summary>
+        /// Closing (not only disposing) the tool aborts the weighing and frees the ports.
+        /// </summary>
+        public void Dispose()
+        {
+            form?.Close();
+            driver.Dispose();
+        }
 
         /// <summary>
         /// Sends control commands to a device stand-in, e.g. "place 21", "key print", "goto 3".
@@ -52,82 +55,44 @@ namespace prepDATA20.Tests
 
         private static void Balance(params string[] commands) => Device(7001, commands);
 
+        private void Click(string button) => DialogDriver.Field<Button>(form, button).PerformClick();
+
+        private void WaitFor(string instruction) => WaitFor(() => DialogDriver.Field<Label>(form, "lblInstruction").Text.StartsWith(instruction), instruction);
+
         private static void WaitFor(Func<bool> done, string what)
         {
-            DateTime until = DateTime.Now.AddSeconds(20);
+            Stopwatch watch = Stopwatch.StartNew();
             while (!done())
             {
-                Assert.True(DateTime.Now < until, "Timed out waiting for: " + what);
+                Assert.True(watch.Elapsed.TotalSeconds < 20, "Timed out waiting for: " + what);
                 Application.DoEvents();
-                Thread.Sleep(20);
+                System.Threading.Thread.Sleep(20);
             }
         }
 
         /// <summary>
-        /// Answers the dialogs the clicks open, one step per dialog (a step returns false while
-        /// the dialog on top is not its own); message boxes are closed and their texts kept.
-        /// Clicks are posted, so a dialog they open runs its own loop outside the tick.
+        /// Answers the next dialog of the type: focuses the row of its grid (a DataGridView or the
+        /// grid control's) that shows the text, once the dialog has filled it, and presses OK.
         /// </summary>
-        public WeighingToolTests()
+        private void Choose(string dialog, string grid, string text) => driver.On(dialog, f =>
         {
-            timer.Tick += (s, e) =>
+            object control = DialogDriver.Field<object>(f, grid);
+            var rows = control as DataGridView ?? (DataGridView)((Control)control).Controls[0];
+            DataGridViewRow row = null;
+            WaitFor(() => (row = rows.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells.Cast<DataGridViewCell>().Any(c => c.Value?.ToString() == text))) != null, text);
+            rows.CurrentCell = row.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            DialogDriver.Click(f, "OK");
+        });
+
+        private void Password(string password, bool message = true)
+        {
+            driver.On("frmPassword", f =>
             {
-                Form form = Application.OpenForms.Cast<Form>().LastOrDefault();
-                if (form?.GetType().Name == "MessageBoxForm")
-                {
-                    messages.Add(Get<string>(form, "msgbox_text"));
-                    form.Close();
-                }
-                else if (steps.Count > 0 && form != null && form.Modal && steps.Peek()(form)) steps.Dequeue();
-            };
-            timer.Start();
+                DialogDriver.Field<TextBox>(f, "tbPassword").Text = password;
+                DialogDriver.Click(f, "btnOk");
+            });
+            if (message) driver.OnMessage();
         }
-
-        /// <summary>
-        /// Closing (not only disposing) the tool aborts the weighing and frees the ports.
-        /// </summary>
-        public void Dispose()
-        {
-            form?.Close();
-            timer.Dispose();
-        }
-
-        private void Drive(params Func<Form, bool>[] dialogs) => Array.ForEach(dialogs, steps.Enqueue);
-
-        private static bool Click(Control control)
-        {
-            control.BeginInvoke((Action)(() => ((Button)control).PerformClick()));
-            return true;
-        }
-
-        private static bool Instrument(Form form)
-        {
-            if (!(form is frmSelectPrepASH)) return false;
-            Get<CheckBox>(form, "cbIPAddress").Checked = true;
-            Get<TextBox>(form, "tbIPAddress").Text = "127.0.0.1";
-            return Click(Get<Button>(form, "btnSelect"));
-        }
-
-        /// <summary>
-        /// Focuses the row that shows the text and presses OK.
-        /// </summary>
-        private static Func<Form, bool> Choose(string text) => form =>
-        {
-            var rows = All(form).OfType<DataGridView>().SelectMany(grid => grid.Rows.Cast<DataGridViewRow>())
-                .FirstOrDefault(row => row.Cells.Cast<DataGridViewCell>().Any(cell => cell.Value?.ToString() == text));
-            if (rows == null) return false;
-            rows.DataGridView.CurrentCell = rows.Cells.Cast<DataGridViewCell>().First(cell => cell.Visible);
-            return Click(All(form).OfType<Button>().First(button => button.Text == "OK"));
-        };
-
-        private static Func<Form, bool> Password(string password) => form =>
-        {
-            if (!(form is frmPassword)) return false;
-            form.Controls.Find("tbPassword", true)[0].Text = password;
-            return Click((Button)form.AcceptButton);
-        };
-
-        private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         /// <summary>
         /// Opens the tool and chooses the instrument, plate 29, the sample list "Soil batch 12"
@@ -138,14 +103,20 @@ namespace prepDATA20.Tests
             var databaseData = new DatabaseData();
             form = new frmWeighingTool(ref databaseData);
             form.Show();
-            Drive(Instrument, Choose("Soil batch 12"));
-            Get<Button>(form, "btnSelectPrepASH").PerformClick();
-            Get<ComboBox>(form, "cbSamplePlate").SelectedItem = "29";
-            form.GetType().GetMethod("cbSamplePlate_SelectionChangeCommitted", Any).Invoke(form, new object[] { null, EventArgs.Empty });
-            Get<Button>(form, "btnSelectSamplelist").PerformClick();
-            Get<Button>(form, "btnEditWeighinlistName").PerformClick();
-            Get<TextBox>(form, "tbWeighinlistName").Text = listName;
-            form.GetType().GetMethod("tbWeighinlistName_KeyDown", Any).Invoke(form, new object[] { null, new KeyEventArgs(Keys.Enter) });
+            driver.On("frmSelectPrepASH", f =>
+            {
+                DialogDriver.Field<CheckBox>(f, "cbIPAddress").Checked = true;
+                DialogDriver.Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
+                DialogDriver.Click(f, "btnSelect");
+            });
+            Click("btnSelectPrepASH");
+            DialogDriver.Choose(DialogDriver.Field<ComboBox>(form, "cbSamplePlate"), 1);   // 12, 29
+            Choose("frmSelectSamplelist", "dgvSelectSamplelist", "Soil batch 12");
+            Click("btnSelectSamplelist");
+            Click("btnEditWeighinlistName");
+            var name = DialogDriver.Field<TextBox>(form, "tbWeighinlistName");
+            name.Text = listName;
+            typeof(TextBox).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(name, new object[] { new KeyEventArgs(Keys.Enter) });
         }
 
         /// <summary>
@@ -155,14 +126,15 @@ namespace prepDATA20.Tests
         private void Start(string listName)
         {
             Open(listName);
-            Drive(Choose("Ben Weber"), Choose("LOI-Ash 550/950"));
-            Get<Button>(form, "btnSelectUser").PerformClick();
-            Get<Button>(form, "btnSelectMethod").PerformClick();
+            Choose("frmSelectUser", "gdcSelectUser", "Ben Weber");
+            Choose("frmSelectMethod", "gdcSelectMethod", "LOI-Ash 550/950");
+            Click("btnSelectUser");
+            Click("btnSelectMethod");
             Properties.Settings.Default.balancePortName = "/dev/ttyUSB0";
             Properties.Settings.Default.prepStationPortName = "/dev/ttyUSB1";
             Balance("place 0");
             Device(7002, "plate 29", "goto 7");
-            Get<Button>(form, "btnStartAbort").PerformClick();
+            Click("btnStartAbort");
 
             WaitFor("Rotate plate to position <R>");
             Device(7002, "goto 0");
@@ -173,8 +145,6 @@ namespace prepDATA20.Tests
             WaitFor("Put crucible <R> back");
             Balance("place 0", "key tare");
         }
-
-        private void WaitFor(string instruction) => WaitFor(() => Get<Label>(form, "lblInstruction").Text.StartsWith(instruction), instruction);
 
         /// <summary>
         /// Turns the plate to the position, weighs the empty crucible (21 g at 1 ...) and fills it.
@@ -200,8 +170,9 @@ namespace prepDATA20.Tests
                 Balance("place 0", "key tare");
             }
             WaitFor("Weighing complete");
-            Get<Button>(form, "btnSave").PerformClick();
-            Assert.Contains("Weighing list has been saved.", messages);
+            driver.OnMessage();
+            Click("btnSave");
+            Assert.Equal(new[] { "Weighing list has been saved." }, driver.Messages);
 
             var saved = new DataTable();
             using (var connection = MySqlAccess.GetMySqlConnection("127.0.0.1"))
@@ -226,30 +197,26 @@ namespace prepDATA20.Tests
             WaitFor(() => Device(7001, "status").Contains("display=\"WEIGHT OUT OF RANGE\""), "the refusal");
             Balance("add 0.3", "key print");      // 1.2 g
             WaitFor("Put crucible <1> back");
-            var weighed = Get<WeighingTool>(form, "weighingTool").data.dtWeighinglist.Rows[1];
+            var weighed = DialogDriver.Field<WeighingTool>(form, "weighingTool").data.dtWeighinglist.Rows[1];
             Assert.Equal((1.2, "✔"), (double.Parse((string)weighed["net"], CultureInfo.InvariantCulture), weighed["cw"]));
         }
 
         [Fact]
         public void WrongPasswordThreeTimesLocksTheUserForTheSession()
         {
-            string plain = Path.GetTempFileName(), encrypted = Path.GetTempFileName();
-            File.WriteAllText(plain, "secret");
-            new CryptoHandler().CreateEncryptedFile(plain, encrypted);
-            using (var connection = MySqlAccess.GetMySqlConnection("127.0.0.1"))
-            using (var command = new MySqlCommand("UPDATE user_user1_user SET value = @value WHERE id = 1", connection))
-            {
-                command.Parameters.AddWithValue("@value", BitConverter.ToString(File.ReadAllBytes(encrypted)).Replace("-", ""));
-                command.ExecuteNonQuery();
-            }
             Open("Locked " + DateTime.Now.Ticks);
-            Drive(Choose("Anna Schmidt"), Password("wrong"), Password("wrong"), Password("wrong"), Choose("Anna Schmidt"), Password("secret"));
-            Get<Button>(form, "btnSelectUser").PerformClick();
-            Get<Button>(form, "btnSelectUser").PerformClick();
+            Choose("frmSelectUser", "gdcSelectUser", "Anna Schmidt");
+            Password("wrong");
+            Password("wrong");
+            Password("wrong");
+            Choose("frmSelectUser", "gdcSelectUser", "Anna Schmidt");
+            Password("anna-2026");
+            Click("btnSelectUser");
+            Click("btnSelectUser");
 
-            Assert.Equal("", Get<Label>(form, "lblUser").Text);
+            Assert.Equal("", DialogDriver.Field<Label>(form, "lblUser").Text);
             Assert.Equal(new[] { "You have 2 attempt(s) remaining.", "You have 1 attempt(s) remaining.", "The user is locked for this session.",
-                "The user is locked for this session." }, messages.Select(m => m.Replace("Incorrect password. ", "")));
+                "The user is locked for this session." }, driver.Messages.Select(m => m.Replace("Incorrect password. ", "")));
         }
     }
 }
