@@ -24,6 +24,10 @@ namespace prepDATA20
         public frmMain()
         {
             InitializeComponent();
+            // Mono binds a grid anew when its handle is made, which drops the column settings the
+            // modules made before; so the grids on the hidden tabs get their handles now.
+            foreach (DataGridView dgv in Grids)
+                _ = dgv.Handle;
 
             dataManager = new DataManager(ref databaseData);
             dataManager.ClearDgvAndChartEvent += DataManager_ClearDgvAndChartEvent;
@@ -40,11 +44,13 @@ namespace prepDATA20
 
         #region DataManager events
 
+        private DataGridView[] Grids => new[] { dgvDataInfo, dgvMeasurement, dgvMethodInfo, dgvMethod, dgvSamplelistInfo, dgvSamplelist,
+            dgvWeighinginListInfo, dgvWeighinginList, dgvResult, dgvResultEditor, dgvResultEditorAdditional, dgvStatisticEditor,
+            dgvVolatilecorrection, dgvCalibrationinformation, dgvMeasurementstop, dgvPowerblackout, dgvSystemInfo };
+
         private void DataManager_ClearDgvAndChartEvent(object sender, EventArgs e)
         {
-            foreach (DataGridView dgv in new[] { dgvDataInfo, dgvMeasurement, dgvMethodInfo, dgvMethod, dgvSamplelistInfo, dgvSamplelist,
-                dgvWeighinginListInfo, dgvWeighinginList, dgvResult, dgvResultEditor, dgvResultEditorAdditional, dgvStatisticEditor,
-                dgvVolatilecorrection, dgvCalibrationinformation, dgvMeasurementstop, dgvPowerblackout, dgvSystemInfo })
+            foreach (DataGridView dgv in Grids)
             {
                 dgv.DataSource = null;
                 dgv.Columns.Clear();

@@ -35,11 +35,12 @@ namespace prepDATA20
             this.dgvSelectData.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dgvSelectData.TabIndex = 0;
             this.dgvSelectData.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvSelectData_CellDoubleClick);
+            this.dgvSelectData.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.dgvSelectData_DataBindingComplete);
 
             this.panelButtons.Controls.Add(this.btnOpen);
             this.panelButtons.Controls.Add(this.btnCancel);
             this.panelButtons.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.panelButtons.Height = 40;
+            this.panelButtons.Size = new System.Drawing.Size(624, 40);
             this.panelButtons.Name = "panelButtons";
 
             this.btnOpen.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;

@@ -27,12 +27,17 @@ namespace prepDATA20
             dt = dt.DefaultView.ToTable(false, "measurementId", "measurementName", "startDate", "endDate", "user");
             DtTools.Convert_UnixSeconds_To_LocalDateTime(ref dt, true);
             dgvSelectData.DataSource = dt;
+            btnOpen.Enabled = dt.Rows.Count > 0;
+        }
+
+        private void dgvSelectData_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            // The columns are made anew with each binding (also when the form is first shown).
             dgvSelectData.Columns["measurementId"].Visible = false;
             dgvSelectData.Columns["measurementName"].HeaderText = "Analysis";
             dgvSelectData.Columns["startDate"].HeaderText = "Start";
             dgvSelectData.Columns["endDate"].HeaderText = "End";
             dgvSelectData.Columns["user"].HeaderText = "User";
-            btnOpen.Enabled = dt.Rows.Count > 0;
         }
 
         private void btnOpen_Click(object sender, EventArgs e)

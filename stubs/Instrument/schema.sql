@@ -113,6 +113,7 @@ CREATE TABLE step (
   resultCalculationMode VARCHAR(16) NOT NULL DEFAULT '',
   resultBase VARCHAR(16) NOT NULL DEFAULT '',
   resultCalculation VARCHAR(255) NOT NULL DEFAULT '',
+  stepTypName VARCHAR(32) NOT NULL DEFAULT '',
   PRIMARY KEY (methodId, stepNr)
 );
 

@@ -19,19 +19,19 @@ INSERT INTO methodinformation (methodId, methodName, author, creationDate, metho
   ('met-coal-astm', 'Coal ASTM D7582', 'Anna Schmidt', 1760967600, 'coal', 1, 1, 'weight', 0.0, 0.0, 1.2, 0.9, 300, 200, 150, 1, 0, 1),
   ('met-temp-check', 'Temperature check 600', 'SERVICE', 1756713600, 'temperature', 1, 0, 'percent', 0.0, 0.0, 0.0, 0.0, 300, 200, 150, 0, 0, 0),
   ('met-loi-old', 'LOI 550 (old)', 'Administrator', 1709632800, 'standard', 0, 0, 'percent', 0.0, 0.0, 0.0, 0.0, 300, 200, 150, 0, 10, 0);
-INSERT INTO step (methodId, stepNr, stepTyp, temperature, time, stop, coverOpenAt, individualOpeningTemperaturForStop, manuallyCoverOpen, autostop, autostopTime, autoStopWeightUnit, autostopWeight, autostopPercent, gas, gasTyp, gasFlow, scrubber, result, resultName, resultUnit, resultCalculationMode, resultBase, resultCalculation) VALUES
-  ('met-loi-ash', 1, 0, 105, 10, 0, 0, 0, 0, 1, 5, 'mg', 0.5, 0.0, 1, 'air', 2.0, 0, 1, 'Moisture', 'percent', 'loss', 'initial', ''),
-  ('met-loi-ash', 2, 0, 550, 30, 1, 200, 1, 0, 1, 5, 'percent', 0.0, 0.1, 1, 'air', 3.0, 1, 1, 'LOI 550', 'percent', 'loss', 'W1', ''),
-  ('met-loi-ash', 3, 0, 950, 30, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'o2', 2.5, 0, 1, 'Ash 950', 'percent', 'rest', 'initial', ''),
-  ('met-coal-astm', 1, 1, 107, 15, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'n2', 3.0, 0, 0, '', '', '', '', ''),
-  ('met-coal-astm', 2, 2, 107, 1, 0, 0, 0, 0, 1, 5, 'mg', 0.5, 0.0, 1, 'n2', 3.0, 0, 0, '', '', '', '', ''),
-  ('met-coal-astm', 3, 3, 107, 1, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'n2', 3.0, 0, 0, '', '', '', '', ''),
-  ('met-coal-astm', 4, 4, 950, 10, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'n2', 3.0, 0, 0, '', '', '', '', ''),
-  ('met-coal-astm', 5, 5, 950, 7, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'n2', 3.0, 0, 1, 'Loss to 950 C', 'percent', 'loss', 'initial', ''),
-  ('met-coal-astm', 6, 6, 750, 10, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'o2', 2.5, 1, 0, '', '', '', '', ''),
-  ('met-coal-astm', 7, 7, 750, 1, 0, 0, 0, 0, 1, 5, 'mg', 0.5, 0.0, 1, 'o2', 2.5, 0, 0, '', '', '', '', ''),
-  ('met-temp-check', 1, 0, 600, 20, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 0, 'air', 0.0, 0, 0, '', '', '', '', ''),
-  ('met-loi-old', 1, 0, 550, 45, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 0, 'air', 0.0, 0, 1, 'LOI 550', 'percent', 'loss', 'initial', '');
+INSERT INTO step (methodId, stepNr, stepTyp, temperature, time, stop, coverOpenAt, individualOpeningTemperaturForStop, manuallyCoverOpen, autostop, autostopTime, autoStopWeightUnit, autostopWeight, autostopPercent, gas, gasTyp, gasFlow, scrubber, result, resultName, resultUnit, resultCalculationMode, resultBase, resultCalculation, stepTypName) VALUES
+  ('met-loi-ash', 1, 0, 105, 10, 0, 0, 0, 0, 1, 5, 'mg', 0.5, 0.0, 1, 'air', 2.0, 0, 1, 'Moisture', 'percent', 'loss', 'initial', '', ''),
+  ('met-loi-ash', 2, 0, 550, 30, 1, 200, 1, 0, 1, 5, 'percent', 0.0, 0.1, 1, 'air', 3.0, 1, 1, 'LOI 550', 'percent', 'loss', 'W1', '', ''),
+  ('met-loi-ash', 3, 0, 950, 30, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'o2', 2.5, 0, 1, 'Ash 950', 'percent', 'rest', 'initial', '', ''),
+  ('met-coal-astm', 1, 1, 107, 15, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'n2', 3.0, 0, 0, '', '', '', '', '', 'Moisture 1'),
+  ('met-coal-astm', 2, 2, 107, 1, 0, 0, 0, 0, 1, 5, 'mg', 0.5, 0.0, 1, 'n2', 3.0, 0, 0, '', '', '', '', '', 'Moisture 2'),
+  ('met-coal-astm', 3, 3, 107, 1, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'n2', 3.0, 0, 0, '', '', '', '', '', ''),
+  ('met-coal-astm', 4, 4, 950, 10, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'n2', 3.0, 0, 0, '', '', '', '', '', 'Volatile 1'),
+  ('met-coal-astm', 5, 5, 950, 7, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'n2', 3.0, 0, 1, 'Loss to 950 C', 'percent', 'loss', 'initial', '', 'Volatile 2'),
+  ('met-coal-astm', 6, 6, 750, 10, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 1, 'o2', 2.5, 1, 0, '', '', '', '', '', 'Ash 1'),
+  ('met-coal-astm', 7, 7, 750, 1, 0, 0, 0, 0, 1, 5, 'mg', 0.5, 0.0, 1, 'o2', 2.5, 0, 0, '', '', '', '', '', 'Ash 2'),
+  ('met-temp-check', 1, 0, 600, 20, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 0, 'air', 0.0, 0, 0, '', '', '', '', '', ''),
+  ('met-loi-old', 1, 0, 550, 45, 0, 0, 0, 0, 0, 0, 'mg', 0.0, 0.0, 0, 'air', 0.0, 0, 1, 'LOI 550', 'percent', 'loss', 'initial', '', '');
 INSERT INTO volatilecorrection (methodId, referenceName, referenceVolatile, measuredVolatile) VALUES
   ('met-coal-astm', 'Reference coal low', 18.5, 18.05),
   ('met-coal-astm', 'Reference coal mid', 31.2, 30.6),

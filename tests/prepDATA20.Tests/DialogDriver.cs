@@ -87,7 +87,7 @@ namespace prepDATA20.Tests
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
-            Assert.True(task.IsCompleted, "timed out");
+            Assert.True(task.IsCompleted, "timed out; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + f.Visible)));
         }
 
         private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
