@@ -215,6 +215,8 @@ namespace prepDATA20
 
         private void tsmiSamplelistEditor_Click(object sender, EventArgs e) => new Tools.SamplelistEditor.Forms.frmSamplelistEditor(ref databaseData).ShowDialog(this);
 
+        private void tsmiWeighingTool_Click(object sender, EventArgs e) => new Forms.frmWeighingTool(ref databaseData).ShowDialog(this);
+
         private void tsmiAuditTrail_Click(object sender, EventArgs e) => new Tools.AuditTrail.frmAuditTrailViewer(ref databaseData).ShowDialog(this);
 
         private async void tsmiCheckForUpdates_Click(object sender, EventArgs e)
