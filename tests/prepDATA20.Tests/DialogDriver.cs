@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -23,12 +24,32 @@ namespace prepDATA20.Tests
 
         public List<string> Messages { get; } = new List<string>();
 
+        /// <summary>
+        /// The program's awaits resume on the test's thread: their continuations wait here until
+        /// the timer or Wait runs them. (Mono's WindowsFormsSynchronizationContext posts to the
+        /// thread that first made one, which need not be this test's thread.)
+        /// </summary>
+        private sealed class TestThreadContext : SynchronizationContext
+        {
+            private readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) => posted.Enqueue(() => d(state));
+
+            public void RunPosted()
+            {
+                while (posted.TryDequeue(out Action action))
+                    action();
+            }
+        }
+
+        private static readonly TestThreadContext context = new TestThreadContext();
+
         public DialogDriver()
         {
-            // The program's awaits then resume on this thread, through the message loop.
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            SynchronizationContext.SetSynchronizationContext(context);
             timer.Tick += (s, e) =>
             {
+                context.RunPosted();
                 Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
                 if (top != null && steps.Count > 0 && (top.GetType().Name == steps.Peek().Key || top.Text == steps.Peek().Key))
                 {
@@ -85,9 +106,10 @@ namespace prepDATA20.Tests
             while (!task.IsCompleted && watch.Elapsed.TotalSeconds < 60)
             {
                 Application.DoEvents();
+                context.RunPosted();
                 Thread.Sleep(10);
             }
-            Assert.True(task.IsCompleted, "timed out; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + f.Visible)));
+            Assert.True(task.IsCompleted, "timed out");
         }
 
         private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
