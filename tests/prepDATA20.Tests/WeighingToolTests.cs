@@ -201,6 +201,29 @@ namespace prepDATA20.Tests
             Assert.Equal((1.2, "✔"), (double.Parse((string)weighed["net"], CultureInfo.InvariantCulture), weighed["cw"]));
         }
 
+        /// <summary>
+        /// The row the user clicks is the sample the tool weighs, also when the positions are
+        /// sorted by the tool's own position sort (descending, by number).
+        /// </summary>
+        [Fact]
+        public void ClickedRowIsTheSampleAlsoAfterThePositionSort()
+        {
+            Open("Sorted " + DateTime.Now.Ticks);
+            var rows = (DataGridView)DialogDriver.Field<Control>(form, "gdcWeighinglist").Controls[0];
+            int column = rows.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "Pos.").Index;
+            var click = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+            typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(rows, new object[] { new DataGridViewCellMouseEventArgs(column, -1, 5, 5, click) });
+            var cell = rows.GetCellDisplayRectangle(column, 1, false);
+            click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rows, new object[] { click });
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rows, new object[] { click });
+
+            Assert.Equal(new[] { "4", "3", "2", "1", "R" }, rows.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[column].FormattedValue.ToString()));
+            var sample = DialogDriver.Field<SampleData>(DialogDriver.Field<WeighingTool>(form, "weighingTool"), "sampleData");
+            Assert.Equal(("3", "Subsoil A"), (sample.position, sample.name));
+        }
+
         [Fact]
         public void WrongPasswordThreeTimesLocksTheUserForTheSession()
         {
