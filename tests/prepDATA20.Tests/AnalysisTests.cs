@@ -34,12 +34,7 @@ namespace prepDATA20.Tests
             if (source == DataManager.DataSource.DRIVE)
                 driver.OnFile("Open from Drive", NewBackupFile(), "Open");
             else
-                driver.On("frmSelectPrepASH", f =>
-                {
-                    DialogDriver.Field<CheckBox>(f, "cbIPAddress").Checked = true;
-                    DialogDriver.Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
-                    DialogDriver.Click(f, "btnSelect");
-                });
+                driver.OnSelectPrepAsh();
             driver.On("frmSelectData", f =>
             {
                 DataGridView dgv = DialogDriver.Field<DataGridView>(f, "dgvSelectData");

@@ -35,12 +35,7 @@ namespace prepDATA20.Tests
             {
                 form.Show();
                 driver.On("frmAuditTrailImport", f => DialogDriver.Click(f, "btnSelectLocation"))
-                    .On("frmSelectPrepASH", f =>
-                    {
-                        DialogDriver.Field<CheckEdit>(f, "cbIPAddress").Checked = true;
-                        DialogDriver.Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
-                        DialogDriver.Click(f, "btnSelect");
-                    })
+                    .OnSelectPrepAsh()
                     .On("frmAuditTrailImport", f => DialogDriver.Click(f, "btnImport"));
                 DialogDriver.Wait(Run(form, false));
 

@@ -72,6 +72,14 @@ namespace prepDATA20.Tests
             return this;
         }
 
+        /// <summary>Chooses the instrument stand-in by its fixed address in the next instrument selection.</summary>
+        public DialogDriver OnSelectPrepAsh() => On("frmSelectPrepASH", f =>
+        {
+            Field<CheckBox>(f, "cbIPAddress").Checked = true;
+            Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
+            Click(f, "btnSelect");
+        });
+
         /// <summary>Keeps the text of the next message box and answers with the button.</summary>
         public DialogDriver OnMessage(string button = "OK") => On("MessageBoxForm", f => { Messages.Add(Field<string>(f, "msgbox_text")); Click(f, button); });
 

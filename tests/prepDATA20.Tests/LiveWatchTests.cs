@@ -47,12 +47,7 @@ namespace prepDATA20.Tests
                     DataGridView dataInfo = DialogDriver.Field<DataGridView>(form, "dgvDataInfo");
                     string State() => dataInfo.Columns.Contains("State") ? dataInfo.Rows[0].Cells["State"].Value.ToString() : "";
 
-                    driver.On("frmSelectPrepASH", f =>
-                    {
-                        DialogDriver.Field<CheckBox>(f, "cbIPAddress").Checked = true;
-                        DialogDriver.Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
-                        DialogDriver.Click(f, "btnSelect");
-                    });
+                    driver.OnSelectPrepAsh();
                     Assert.True(dataManager.Open(DataManager.DataSource.LIVEWATCH));
                     int rows = measurement.Rows.Count;
                     Assert.True(rows > 0);

@@ -40,12 +40,7 @@ namespace prepDATA20.Tests
 
         /// <summary>The instrument stand-in at its fixed address, or the file in the file dialog.</summary>
         private static DialogDriver Location(DialogDriver driver, string file, string title, string button) => file == null
-            ? driver.On("frmSelectPrepASH", f =>
-            {
-                DialogDriver.Field<CheckEdit>(f, "cbIPAddress").Checked = true;
-                DialogDriver.Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
-                DialogDriver.Click(f, "btnSelect");
-            })
+            ? driver.OnSelectPrepAsh()
             : driver.OnFile(title, file, button);
 
         /// <summary>

@@ -103,12 +103,7 @@ namespace prepDATA20.Tests
             var databaseData = new DatabaseData();
             form = new frmWeighingTool(ref databaseData);
             form.Show();
-            driver.On("frmSelectPrepASH", f =>
-            {
-                DialogDriver.Field<CheckBox>(f, "cbIPAddress").Checked = true;
-                DialogDriver.Field<TextBox>(f, "tbIPAddress").Text = "127.0.0.1";
-                DialogDriver.Click(f, "btnSelect");
-            });
+            driver.OnSelectPrepAsh();
             Click("btnSelectPrepASH");
             DialogDriver.Choose(DialogDriver.Field<ComboBox>(form, "cbSamplePlate"), 1);   // 12, 29
             Choose("frmSelectSamplelist", "dgvSelectSamplelist", "Soil batch 12");

@@ -7,6 +7,7 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 
 using prepDATA20.Module;
+using prepDATA20.Module.Tools;
 using prepDATA20.Utility;
 
 namespace prepDATA20.Tools.AuditTrail
