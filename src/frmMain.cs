@@ -124,11 +124,7 @@ namespace prepDATA20
         {
             dgvStatisticEditor.CurrentCell = null;
             foreach (DataGridViewRow row in dgvStatisticEditor.Rows)
-            {
-                string position = row.Cells["position"].Value?.ToString();
-                var series = chartControl.Series[position == "R" ? Graph.Reference : string.Format(Graph.Position, position)];
-                row.Visible = series == null || series.CheckedInLegend;
-            }
+                row.Visible = Utility.DtTools.IsCheckedInLegend(chartControl.Series, row.Cells["position"].Value?.ToString());
             Statistic.Refresh(ref dataManager, ref splitContainerStatistic);
         }
 

@@ -203,12 +203,18 @@ namespace prepDATA20.Utility
             if (!dt.Columns.Contains("position"))
                 return;
             for (int i = dt.Rows.Count - 1; i >= 0; i--)
-            {
-                string position = dt.Rows[i]["position"].ToString();
-                Series series = seriesCollection[position == "R" ? Graph.Reference : string.Format(Graph.Position, position)];
-                if (series != null && !series.CheckedInLegend)
+                if (!IsCheckedInLegend(seriesCollection, dt.Rows[i]["position"].ToString()))
                     dt.Rows.RemoveAt(i);
-            }
+        }
+
+        /// <summary>
+        /// Whether the weight series of the position ("R" for the reference) is ticked in the
+        /// legend; a position without a series counts as ticked.
+        /// </summary>
+        public static bool IsCheckedInLegend(SeriesCollection seriesCollection, string position)
+        {
+            Series series = seriesCollection[position == "R" ? Graph.Reference : string.Format(Graph.Position, position)];
+            return series == null || series.CheckedInLegend;
         }
 
         private static void ReplaceColumn(DataTable dt, string name, Type type, Func<object, object> convert)
