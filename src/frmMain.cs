@@ -126,6 +126,7 @@ namespace prepDATA20
             foreach (DataGridViewRow row in dgvStatisticEditor.Rows)
                 row.Visible = Utility.DtTools.IsCheckedInLegend(chartControl.Series, row.Cells["position"].Value?.ToString());
             Statistic.Refresh(ref dataManager, ref splitContainerStatistic);
+            AutoResizeRows();
         }
 
         #endregion
