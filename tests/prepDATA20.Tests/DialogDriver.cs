@@ -46,6 +46,8 @@ namespace prepDATA20.Tests
 
         public DialogDriver()
         {
+            // Each new control would otherwise put a Forms context in its place.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             SynchronizationContext.SetSynchronizationContext(context);
             timer.Tick += (s, e) =>
             {
