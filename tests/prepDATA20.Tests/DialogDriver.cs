@@ -19,6 +19,9 @@ namespace prepDATA20.Tests
     internal sealed class DialogDriver : IDisposable
     {
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+        // Mono skips a timer whose tick has not returned: a continuation that opens a message box
+        // must not stop the timer that answers it.
+        private readonly System.Windows.Forms.Timer postedTimer = new System.Windows.Forms.Timer { Interval = 50 };
         private readonly Queue<KeyValuePair<string, Action<Form>>> steps = new Queue<KeyValuePair<string, Action<Form>>>();
         private readonly Stopwatch idle = Stopwatch.StartNew();
 
@@ -49,9 +52,10 @@ namespace prepDATA20.Tests
             // Each new control would otherwise put a Forms context in its place.
             WindowsFormsSynchronizationContext.AutoInstall = false;
             SynchronizationContext.SetSynchronizationContext(context);
+            postedTimer.Tick += (s, e) => context.RunPosted();
+            postedTimer.Start();
             timer.Tick += (s, e) =>
             {
-                context.RunPosted();
                 Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
                 if (top != null && steps.Count > 0 && (top.GetType().Name == steps.Peek().Key || top.Text == steps.Peek().Key))
                 {
@@ -124,6 +128,10 @@ namespace prepDATA20.Tests
 
         private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
 
-        public void Dispose() => timer.Dispose();
+        public void Dispose()
+        {
+            timer.Dispose();
+            postedTimer.Dispose();
+        }
     }
 }

@@ -138,7 +138,17 @@ namespace prepDATA20.Tests
             WaitFor("Place crucible <R>");
             Balance("place 20.5", "key print");
             WaitFor("Put crucible <R> back");
+            PutBack("Rotate plate to position <1>");
+        }
+
+        /// <summary>
+        /// Clears the pan and tares, then waits for the tool's next prompt: the plate may turn only
+        /// once the tool has taken the tare at the position it is on.
+        /// </summary>
+        private void PutBack(string next)
+        {
             Balance("place 0", "key tare");
+            WaitFor(next);
         }
 
         /// <summary>
@@ -162,9 +172,8 @@ namespace prepDATA20.Tests
             {
                 Fill(position, "1." + position);
                 WaitFor($"Put crucible <{position}> back");
-                Balance("place 0", "key tare");
+                PutBack(position < 4 ? $"Rotate plate to position <{position + 1}>" : "Weighing complete");
             }
-            WaitFor("Weighing complete");
             driver.OnMessage();
             Click("btnSave");
             Assert.Equal(new[] { "Weighing list has been saved." }, driver.Messages);
