@@ -114,16 +114,19 @@ namespace prepDATA20.Tests
         }
 
         /// <summary>Pumps messages until the task has ended.</summary>
-        public static void Wait(Task task)
+        public static void Wait(Task task) => WaitUntil(() => task.IsCompleted);
+
+        /// <summary>Pumps messages until the condition holds.</summary>
+        public static void WaitUntil(Func<bool> condition)
         {
             Stopwatch watch = Stopwatch.StartNew();
-            while (!task.IsCompleted && watch.Elapsed.TotalSeconds < 60)
+            while (!condition() && watch.Elapsed.TotalSeconds < 60)
             {
                 Application.DoEvents();
                 context.RunPosted();
                 Thread.Sleep(10);
             }
-            Assert.True(task.IsCompleted, "timed out");
+            Assert.True(condition(), "timed out");
         }
 
         private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));

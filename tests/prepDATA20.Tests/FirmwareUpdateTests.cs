@@ -1,17 +1,64 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Threading.Tasks;
+using System.Windows.Forms;
+using DevExpress.XtraPdfViewer;
 using Newtonsoft.Json.Linq;
+using prepDATA20.Forms;
 using prepDATA20.Module;
 using Xunit;
 
 namespace prepDATA20.Tests
 {
-    public class FirmwareUpdateTests
+    public class FirmwareUpdateTests : IDisposable
     {
+        private readonly string httpProxy = Environment.GetEnvironmentVariable("http_proxy"), httpsProxy = Environment.GetEnvironmentVariable("https_proxy");
+
+        /// <summary>HttpClient reads the proxy on each request; the test's own is set back in Dispose.</summary>
+        private static void SetProxy(string proxy)
+        {
+            Environment.SetEnvironmentVariable("http_proxy", proxy);
+            Environment.SetEnvironmentVariable("https_proxy", proxy);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("http_proxy", httpProxy);
+            Environment.SetEnvironmentVariable("https_proxy", httpsProxy);
+        }
+
         private static object Call(string name, params object[] args) =>
             typeof(FirmwareUpdate).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+
+        /// <summary>
+        /// Needs the update server stand-in (stubs/UpdateServer/start.sh): its support page and its
+        /// releases list name 2.1.0 as the latest version, its release notes have two pages.
+        /// </summary>
+        [Fact]
+        public void UpdateCheckAndReleaseNotesComeFromTheUpdateServer()
+        {
+            SetProxy("http://127.0.0.1:3128");
+            using (DialogDriver driver = new DialogDriver())
+            using (frmMain form = new frmMain())
+            {
+                form.Show();
+                driver.OnMessage();
+                DialogDriver.Field<ToolStripMenuItem>(form, "tsmiCheckForUpdates").PerformClick();
+                DialogDriver.WaitUntil(() => driver.Messages.Count == 1);
+                Assert.StartsWith("A newer version is available: V2.1.0", driver.Messages[0]);
+
+                DialogDriver.Field<ToolStripMenuItem>(form, "tsmiReleaseNotes").PerformClick();
+                DialogDriver.WaitUntil(() => Application.OpenForms.OfType<frmPdfViewer>().Any());
+                using (frmPdfViewer viewer = Application.OpenForms.OfType<frmPdfViewer>().Single())
+                    Assert.Equal(2, DialogDriver.Field<PdfViewer>(viewer, "pdfViewer").PageCount);
+
+                // With the registry switch on, the check reads the releases list instead.
+                DialogDriver.Wait(FirmwareUpdate.GetGithubReleasesAsync());
+                Assert.Equal("2.1.0", FirmwareUpdate.latestVersion);
+            }
+        }
 
         [Theory]
         [InlineData("V2.0.9 Release", "2.1.0", true)]
@@ -55,8 +102,7 @@ namespace prepDATA20.Tests
         [Fact]
         public async Task WithoutAConnectionTheCheckSaysSo()
         {
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
-            Environment.SetEnvironmentVariable("https_proxy", "http://127.0.0.1:9");
+            SetProxy("http://127.0.0.1:9");
 
             Assert.Equal(FirmwareUpdate.UpdateCheckResult.NoInternetConnection, await FirmwareUpdate.RefreshVersionsAsync());
             Assert.False(await FirmwareUpdate.IsNewerVersionAvailableAsync());
