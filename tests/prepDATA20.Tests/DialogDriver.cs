@@ -24,6 +24,7 @@ namespace prepDATA20.Tests
         private readonly System.Windows.Forms.Timer postedTimer = new System.Windows.Forms.Timer { Interval = 50 };
         private readonly Queue<KeyValuePair<string, Action<Form>>> steps = new Queue<KeyValuePair<string, Action<Form>>>();
         private readonly Stopwatch idle = Stopwatch.StartNew();
+        private readonly List<string> unanswered = new List<string>();
 
         public List<string> Messages { get; } = new List<string>();
 
@@ -64,8 +65,9 @@ namespace prepDATA20.Tests
                 }
                 else if (top != null && top.Modal && idle.Elapsed.TotalSeconds > 30)
                 {
-                    // A dialog nobody answers would block the test for ever.
+                    // A dialog nobody answers would block the test for ever; Dispose fails the test with it.
                     idle.Restart();
+                    unanswered.Add($"[{top.Text}] " + top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(top));
                     top.Close();
                 }
             };
@@ -135,6 +137,7 @@ namespace prepDATA20.Tests
         {
             timer.Dispose();
             postedTimer.Dispose();
+            Assert.True(unanswered.Count == 0, "Closed dialogs that no step answered:\n" + string.Join("\n", unanswered));
         }
     }
 }
