@@ -78,6 +78,9 @@ namespace prepDATA20
 
         private void frmSelectPrepASH_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // A search that still runs is canceled as with the Cancel button.
+            if (btnCancleClose.Text == "Cancel")
+                btnCancleClose_Click(sender, e);
             subnetInfo.Save_Xml(dgvSubnet);
         }
 
@@ -273,7 +276,7 @@ namespace prepDATA20
             btnSearch.Enabled = state;
             cbIPAddress.Enabled =state;
             gdcSelectPrepASH.Enabled = state;
-            tbIPAddress.Enabled = state;
+            tbIPAddress.Enabled = state && cbIPAddress.Checked;
             tbAddSubnet.Enabled = state;
             dgvSubnet.Visible = state;
             // Reset on each call because cancel and data loading overwrite the description.

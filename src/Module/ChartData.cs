@@ -468,7 +468,7 @@ namespace prepDATA20.Module
 
                         // Get flow after end
                         double flowAfterEnd = dt.AsEnumerable()
-                            .Where(row => row.Field<TimeSpan>("measurementTime") > blackoutStart)
+                            .Where(row => row.Field<TimeSpan>("measurementTime") > blackoutEnd)
                             .OrderBy(row => row.Field<TimeSpan>("measurementTime"))
                             .Select(row => row.Field<double>("gasflow"))
                             .FirstOrDefault();

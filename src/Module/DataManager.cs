@@ -234,7 +234,7 @@ namespace prepDATA20.Module
                 }
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace prepDATA20.Module
 
         private string DbGet_StatusAnalysisState()
         {
-            return databaseData.GetDtState().AsEnumerable().Select(row => row.Field<long>("analysisState")).FirstOrDefault().ToString();
+            return databaseData.GetDtState().AsEnumerable().Select(row => (long?)row.Field<long>("analysisState")).FirstOrDefault()?.ToString();
         }
 
         /// <summary>

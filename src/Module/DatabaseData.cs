@@ -13,6 +13,7 @@ namespace prepDATA20.Module
     public class DatabaseData
     {
         private DataTable dtMeasurement = null;
+        private bool isDtMeasurementLiveWatchData;
         private DataTable dtMeasurementtemp = null;
         private DataTable dtMeasurementinformation = null;
         private DataTable dtMethodinformation = null;
@@ -60,15 +61,17 @@ namespace prepDATA20.Module
 
         public DataTable GetDtMeasurement(bool isLiveWatchData, string measurementId)
         {
-            // The cached table is reused only when DtTools.IsNullOrEmpty returns false and its
-            // first row holds the requested ID. The || short-circuits, so Rows[0] is read only in
-            // that case. Every ID-filtered getter below uses the same check.
-            if (DtTools.IsNullOrEmpty(dtMeasurement) || dtMeasurement?.Rows[0]["measurementID"].ToString() != measurementId)
+            // The cached table is reused only when DtTools.IsNullOrEmpty returns false, it was read
+            // from the same (live or stored) table and its first row holds the requested ID. The ||
+            // short-circuits, so Rows[0] is read only in that case. Every ID-filtered getter below
+            // uses the same ID check.
+            if (DtTools.IsNullOrEmpty(dtMeasurement) || isDtMeasurementLiveWatchData != isLiveWatchData || dtMeasurement?.Rows[0]["measurementID"].ToString() != measurementId)
             {
                 // Live data is read from measurementtemp and stored data from measurement.
                 string tableName = isLiveWatchData ? "measurementtemp" : "measurement";
                 string query = $"SELECT * FROM {tableName} WHERE measurementID = '{EscapeSqlValue(measurementId)}'";
                 dtMeasurement = DatabaseManager.Get_DataTable(query);
+                isDtMeasurementLiveWatchData = isLiveWatchData;
             }
             return dtMeasurement.Copy();
         }

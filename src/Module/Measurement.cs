@@ -100,9 +100,10 @@ namespace prepDATA20.Module
                 for (int i = 0; i < dtMeasurement.Rows.Count; i++)
                 {
                     string position = dtMeasurement.Rows[i]["position"].ToString();
-                    double reference = Convert.ToDouble(dtMeasurement.Rows[i]["net"]);
+                    object reference = dtMeasurement.Rows[i]["net"];
                     int autostop = Convert.ToInt32(dtMeasurement.Rows[i]["autostop"]);
-                    string referenceString = reference.ToString("F4");
+                    // A net value that is still empty (live data) gives an empty cell.
+                    string referenceString = reference is DBNull ? "" : Convert.ToDouble(reference).ToString("F4");
 
                     if (position == "0")
                     {

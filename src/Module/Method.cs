@@ -215,10 +215,11 @@ namespace prepDATA20.Module
             if (!dt.IsNullOrEmpty())
             {
                 // Field<long> requires stepTyp to be stored as Int64. If every step has type 3,
-                // CopyToDataTable throws and Refresh logs the error.
-                dt = dt.AsEnumerable()
+                // an empty table with the same columns is returned.
+                DataRow[] rows = dt.AsEnumerable()
                     .Where(row => row.Field<long>("stepTyp") != 3)
-                    .CopyToDataTable();
+                    .ToArray();
+                dt = rows.Length > 0 ? rows.CopyToDataTable() : dt.Clone();
             }
 
             return dt;

@@ -89,18 +89,18 @@ namespace prepDATA20.Module
                                      line.Contains('❢') ? Color.Orange :
                                      Color.Empty;
 
-                    // Only lines with a mark are drawn and move y down. Once one is drawn, default
-                    // painting of the cell is suppressed.
+                    // Only lines with a mark are drawn, but every line moves y down, so a mark stays
+                    // beside its result. Once one is drawn, default painting of the cell is
+                    // suppressed.
                     if (txtColor != Color.Empty)
                     {
-                        SizeF lineSize = e.Graphics.MeasureString(line, font);
-
                         using (Brush textBrush = new SolidBrush(txtColor))
                             e.Graphics.DrawString(line, font, textBrush, e.CellBounds.Left + 2, y);
 
-                        y += lineSize.Height;
                         e.Handled = true;
                     }
+
+                    y += font.GetHeight(e.Graphics);
                 }
             }
 
@@ -742,8 +742,8 @@ namespace prepDATA20.Module
             dgv.HideEmptyColumns();
             dgv.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             dgv.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
-            // The first grid row comes from the lowest position with data.
-            if (dgv.Rows.Count > 0)
+            // The reference position "R" is not shown; it is the first grid row when it has data.
+            if (dgv.Rows.Count > 0 && dgv.Rows[0].Cells["position"].Value?.ToString() == "R")
                 dgv.Rows.RemoveAt(0);
         }
 

@@ -55,8 +55,10 @@ namespace prepDATA20.Module
         private static DataTable Get_DataTable(bool columnHeaderText)
         {
             DataTable dt = new DataTable();
-            foreach (DataTable dtValue in dsStatisticValue.Tables)
+            foreach (DataTable dtStatisticValue in dsStatisticValue.Tables)
             {
+                // Renamed on a copy, so the stored tables keep their internal names for the report.
+                DataTable dtValue = dtStatisticValue.Copy();
                 if(columnHeaderText)
                     for(int i = 0; i < dtValue.Columns.Count; i++)
                         dtValue.Columns[i].ColumnName = dtValue.Columns[i].Caption;
@@ -347,6 +349,9 @@ namespace prepDATA20.Module
                 Create_Panel(ref splitContainer);
 
                 panel.SuspendLayout();
+                // The grids and labels of the last refresh are disposed, not only removed.
+                foreach (Control control in panel.Controls.Cast<Control>().ToArray())
+                    control.Dispose();
                 panel.Controls.Clear();
                 // Controls docked Top stack with the last one added at the top. Walking the tables
                 // backwards and adding each label after its grid therefore puts the first group at

@@ -37,7 +37,7 @@ namespace prepDATA20.Module
 
                 if (dgv.Columns[e.ColumnIndex].Name == "checkweigher")
                 {
-                    dgv.Columns["checkweigher"].ToolTipText = ToolTipText.SampleEnabled;
+                    dgv.Columns["checkweigher"].ToolTipText = ToolTipText.Checkweigher;
                     dgv.Rows[e.RowIndex].Cells[e.ColumnIndex].ToolTipText = ToolTipText.Checkweigher;
                 }
             }
@@ -67,11 +67,11 @@ namespace prepDATA20.Module
                 {
                     StatisticEditor.dgv = dgv;
                     Refresh_DataGridView();
+                    // The checkweigher column is shown only for data with a checkweigher.
+                    dgv.Columns["checkweigher"].Visible = dataManager.HasCheckweigher();
                     // The width is measured after the rows are filled, so the AllCells sizing
                     // reflects the content.
                     Refresh_SplitterDistance(ref splitContainer);
-                    if (!dataManager.HasCheckweigher())
-                        dgv.Columns.Remove("Checkweigher");
                 }
             }
             catch (Exception e) { SessionLogger.LogError(e, "An error occurred while refreshing the statistic editor dgv."); }
@@ -146,9 +146,11 @@ namespace prepDATA20.Module
         {
             int width = 0;
             foreach (DataGridViewColumn column in dgv.Columns)
-                width += column.Width;
-            // 50 pixels are added beyond the summed column widths.
-            splitContainer.SplitterDistance = width + 50;
+                if (column.Visible)
+                    width += column.Width;
+            // 50 pixels are added beyond the summed widths of the shown columns, at most up to
+            // the widest distance the split container allows.
+            splitContainer.SplitterDistance = Math.Min(width + 50, splitContainer.Width - splitContainer.Panel2MinSize - splitContainer.SplitterWidth);
         }
         
         private static DataTable Get_DtWeighinginlist()

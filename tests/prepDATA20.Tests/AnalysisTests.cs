@@ -1,4 +1,6 @@
+using System;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -31,6 +33,12 @@ namespace prepDATA20.Tests
         {
             frmMain form = new frmMain();
             form.Show();
+            Open(driver, form, source, measurementId);
+            return form;
+        }
+
+        private static void Open(DialogDriver driver, frmMain form, DataManager.DataSource source, string measurementId)
+        {
             if (source == DataManager.DataSource.DRIVE)
                 driver.OnFile("Open from Drive", NewBackupFile(), "Open");
             else
@@ -43,7 +51,6 @@ namespace prepDATA20.Tests
             }).OnMessage("No");
 
             Assert.True(DialogDriver.Field<DataManager>(form, "dataManager").Open(source));
-            return form;
         }
 
         private static string Cell(frmMain form, string grid, int row, string column) => DialogDriver.Field<DataGridView>(form, grid).Rows[row].Cells[column].Value.ToString();
@@ -61,6 +68,24 @@ namespace prepDATA20.Tests
                 Assert.StartsWith("A warning occurred", driver.Messages.Single());
                 foreach (string grid in new[] { "dgvMeasurement", "dgvMethod", "dgvMethodInfo", "dgvSamplelist", "dgvWeighinginList", "dgvWeighinginListInfo", "dgvPowerblackout", "dgvMeasurementstop", "dgvSystemInfo" })
                     Assert.True(DialogDriver.Field<DataGridView>(form, grid).Rows.Count > 0, grid);
+
+                // Position 1's autostop marks "✔\r\n❢\r\n\r\n✔\r\n❢": the third line, beside Ash 950, stays empty.
+                Assert.Equal(new[] { true, true, false, true, true }, AutostopLinesPainted(DialogDriver.Field<DataGridView>(form, "dgvResult")));
+            }
+        }
+
+        /// <summary>Paints the result grid and tells for each text line of row 0's autostop cell whether a mark is painted there.</summary>
+        private static bool[] AutostopLinesPainted(DataGridView dgv)
+        {
+            using (Bitmap bitmap = new Bitmap(dgv.Width, dgv.Height))
+            using (Graphics graphics = dgv.CreateGraphics())
+            {
+                dgv.DrawToBitmap(bitmap, new Rectangle(0, 0, dgv.Width, dgv.Height));
+                Rectangle cell = dgv.GetCellDisplayRectangle(dgv.Columns["autostop"].Index, 0, false);
+                float line = dgv.Font.GetHeight(graphics);
+                // The middle half of each line, as the grid paints it from 3 pixels below the cell's top.
+                return Enumerable.Range(0, 5).Select(i => Enumerable.Range((int)(cell.Top + 3 + (i + 0.25) * line), (int)(line / 2))
+                    .Any(y => Enumerable.Range(cell.Left, cell.Width).Select(x => bitmap.GetPixel(x, y)).Any(c => Math.Abs(c.R - c.G) > 80 || c.G - c.B > 80))).ToArray();
             }
         }
 
@@ -75,6 +100,34 @@ namespace prepDATA20.Tests
                 Assert.Empty(driver.Messages);
                 Assert.True(DialogDriver.Field<DataGridView>(form, "dgvVolatilecorrection").Rows.Count > 0);
                 Assert.True(DialogDriver.Field<DataGridView>(form, "dgvCalibrationinformation").Rows.Count > 0);
+            }
+        }
+
+        /// <summary>
+        /// Opened again on the same window, the analysis shows what its data has become.
+        /// </summary>
+        [Fact]
+        public void ReopenedAnalysisShowsItsChangedData()
+        {
+            try
+            {
+                using (DialogDriver driver = new DialogDriver())
+                using (frmMain form = OpenAnalysis(driver, DataManager.DataSource.PREPASH, "ana-2026-01-12-loi"))
+                {
+                    // A method of volatile tare steps only has no step for the report.
+                    LiveWatchTests.Sql("UPDATE step SET stepTyp = 3 WHERE methodId = 'met-loi-ash'");
+                    Open(driver, form, DataManager.DataSource.PREPASH, "ana-2026-01-12-loi");
+                    Assert.Equal(0, Method.GetDtReport().Rows.Count);
+
+                    // Without the reference's data, position 1 is the first result row.
+                    LiveWatchTests.Sql("DELETE FROM measurement WHERE position = 0; DELETE FROM weighinginlist WHERE position = 0");
+                    Open(driver, form, DataManager.DataSource.PREPASH, "ana-2026-01-12-loi");
+                    Assert.Equal("1", Cell(form, "dgvResult", 0, "position"));
+                }
+            }
+            finally
+            {
+                LiveWatchTests.Instrument("start.sh", "").WaitForExit();
             }
         }
 

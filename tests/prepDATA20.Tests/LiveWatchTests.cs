@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using prepDATA20.Module;
@@ -13,10 +14,16 @@ namespace prepDATA20.Tests
     /// </summary>
     public class LiveWatchTests
     {
-        private static Process Instrument(string script, string command)
+        internal static Process Instrument(string script, string command)
         {
             string root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(LiveWatchTests).Assembly.Location), "../../../../.."));
             return Process.Start(new ProcessStartInfo(Path.Combine(root, "stubs/Instrument", script), command) { UseShellExecute = false });
+        }
+
+        internal static void Sql(string sql)
+        {
+            using (Process mariadb = Process.Start(new ProcessStartInfo("mariadb", $"-uroot methodsampleresult -e \"{sql}\"") { UseShellExecute = false }))
+                mariadb.WaitForExit();
         }
 
         private static void PumpUntil(Func<bool> condition)
@@ -47,10 +54,20 @@ namespace prepDATA20.Tests
                     DataGridView dataInfo = DialogDriver.Field<DataGridView>(form, "dgvDataInfo");
                     string State() => dataInfo.Columns.Contains("State") ? dataInfo.Rows[0].Cells["State"].Value.ToString() : "";
 
+                    // Without a state row there is no data connection, and the watch does not start.
+                    Sql("CREATE TABLE state_saved AS SELECT * FROM state; DELETE FROM state");
+                    driver.OnSelectPrepAsh().OnMessage();
+                    Assert.True(dataManager.Open(DataManager.DataSource.LIVEWATCH));
+                    Assert.Equal("No data connection available.", driver.Messages.Single());
+                    Assert.Equal(0, measurement.Rows.Count);
+
+                    // The newest weight of position 2 is not there yet: its cell stays empty.
+                    Sql("INSERT INTO state SELECT * FROM state_saved; UPDATE measurementtemp SET net = NULL WHERE position = 2 ORDER BY measurementTime DESC LIMIT 1");
                     driver.OnSelectPrepAsh();
                     Assert.True(dataManager.Open(DataManager.DataSource.LIVEWATCH));
                     int rows = measurement.Rows.Count;
                     Assert.True(rows > 0);
+                    Assert.Equal("", measurement.Rows[rows - 1].Cells["Position\u00A02 [g]"].Value.ToString());
                     Assert.Equal("running", State());
 
                     // The instrument measures on: new measurements with newer timestamps are shown.
@@ -66,8 +83,8 @@ namespace prepDATA20.Tests
 
                     // No newer timestamp: on the second stale tick the user is asked; Yes ends the watch.
                     driver.OnMessage("Yes");
-                    PumpUntil(() => driver.Messages.Count == 1);
-                    Assert.StartsWith("The prepASH application is not running.", driver.Messages[0]);
+                    PumpUntil(() => driver.Messages.Count == 2);
+                    Assert.StartsWith("The prepASH application is not running.", driver.Messages[1]);
                     Assert.Equal(0, measurement.Rows.Count);
                 }
             }

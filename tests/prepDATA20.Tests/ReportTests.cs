@@ -77,6 +77,9 @@ namespace prepDATA20.Tests
                 // One row per measurement, the reference as R.
                 Assert.Equal(79, workbook.Worksheet("Measurements").LastRowUsed().RowNumber());
                 Assert.Equal("R", workbook.Worksheet("Measurements").Cell(2, 2).GetString());
+                // The export names the statistics' columns by their captions; the next report keeps the internal names.
+                Assert.Equal("Result Name", workbook.Worksheet("Statistic").Cell(1, 2).GetString());
+                Assert.Contains("resultName", Statistic.GetDtReport().Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             }
 
             // Coal analysis without interruption or blackout, checkweigher in weight mode.
