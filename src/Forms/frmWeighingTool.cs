@@ -185,14 +185,17 @@ namespace prepDATA20.Forms {
 
         private void tbWeighinlistName_Leave(object sender, EventArgs e) {
 
-            SetWeighinglistName();
+            // Leaving stores the name under the same check as Enter.
+            if (tbWeighinlistName.Text.Trim().IsValidWindowsFileName()) {
+                SetWeighinglistName();
+            }
 
             tbWeighinglistName_Close();
         }
 
         private bool SetWeighinglistName() {
 
-            return SelectOrEdit(() => weighingTool.data.EditListName(tbWeighinlistName.Text));
+            return SelectOrEdit(() => weighingTool.data.EditListName(tbWeighinlistName.Text.Trim()));
         }
 
         private void tbWeighinglistName_Close() {

@@ -228,6 +228,41 @@ namespace prepDATA20.Tests
             Assert.Equal(("3", "Subsoil A"), (sample.position, sample.name));
         }
 
+        /// <summary>
+        /// Leaving the list name box keeps a name only under the check that Enter applies.
+        /// </summary>
+        [Fact]
+        public void InvalidListNameIsNotKeptOnLeavingTheBox()
+        {
+            string name = "Kept " + DateTime.Now.Ticks;
+            Open(name);
+            Click("btnEditWeighinlistName");
+            var box = DialogDriver.Field<TextBox>(form, "tbWeighinlistName");
+            box.Text = "Kept/Batch";
+            typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
+
+            Assert.Equal((name, name), (DialogDriver.Field<WeighingTool>(form, "weighingTool").data.weighinglistName, box.Text));
+        }
+
+        /// <summary>
+        /// A rotary unit port where another device answers (here the balance) fails the service
+        /// menu's connect each time, not only the first.
+        /// </summary>
+        [Fact]
+        public void ServiceRefusesADeviceThatIsNoRotaryUnitEachTime()
+        {
+            var databaseData = new DatabaseData();
+            form = new frmWeighingTool(ref databaseData);
+            form.Show();
+            Properties.Settings.Default.prepStationPortName = "/dev/ttyUSB0";
+            driver.OnMessage().OnMessage();
+            var service = DialogDriver.Field<ToolStripMenuItem>(form, "miPeripherals_Service");
+            service.PerformClick();
+            service.PerformClick();
+
+            Assert.Equal(2, driver.Messages.Count(m => m.Contains("connecting with prepSTATION")));
+        }
+
         [Fact]
         public void WrongPasswordThreeTimesLocksTheUserForTheSession()
         {

@@ -156,6 +156,9 @@ namespace prepDATA20.Tools.WeighingTool.Source
             {
                 SessionLogger.LogErrorAndShowMessageBox(ex, "An error occurred while connecting with prepSTATION");
             }
+            // A port opened for a device that failed its checks is closed again, so the next
+            // Connect checks anew.
+            comPort.Close();
             return false;
         }
 
