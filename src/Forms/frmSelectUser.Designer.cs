@@ -74,7 +74,8 @@ namespace prepDATA20.Forms
 
         private void gdvSelectUser_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Enter)
+            // Enter selects only where OK could, i.e. once a user list is loaded.
+            if (e.KeyCode == Keys.Enter && btnOk.Enabled)
             {
                 SelectUser();
             }

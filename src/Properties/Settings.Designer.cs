@@ -132,5 +132,13 @@ namespace prepDATA20.Properties {
                 this["sslMode"] = value;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Server=192.168.0.6;Port=3306;Database=ralroto2_db;User ID=<db-user>;Password=<db-password>")]
+        public string labelPrintDatabase {
+            get {
+                return ((string)(this["labelPrintDatabase"]));
+            }
+        }
     }
 }

@@ -8,17 +8,12 @@ namespace prepDATA20.Tools.WeighingTool.Source.Drucken
     {
         /// <summary>
         /// Opens a new connection on every call with a 5 second connect timeout. The caller must
-        /// dispose it.
+        /// dispose it. Server, database and account come from the setting labelPrintDatabase.
         /// </summary>
         private static MySqlConnection GetMySqlConnection()
         {
-            var connectionString = new MySqlConnectionStringBuilder
+            var connectionString = new MySqlConnectionStringBuilder(Properties.Settings.Default.labelPrintDatabase)
             {
-                Server = "192.168.0.6",
-                UserID = "<db-user>",
-                Database = "ralroto2_db",
-                Port = 3306,
-                Password = "<db-password>",
                 ConnectionTimeout = 5
             };
             var conn = new MySqlConnection(connectionString.ToString());
