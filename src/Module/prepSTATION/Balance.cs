@@ -119,7 +119,13 @@ namespace prepDATA20.Module.prepSTATION
 
                 OpenPort(in deviceID);
 
-                return UpdateBalanceInfo(deviceID);
+                if (UpdateBalanceInfo(deviceID))
+                {
+                    return true;
+                }
+                // A balance that failed its checks does not stay connected, so the next Connect
+                // checks it anew.
+                Disconnect();
             }
             catch (UnauthorizedAccessException)
             {

@@ -158,6 +158,8 @@ namespace prepDATA20.Module.prepSTATION
             // timeout bounds every ReadLine.
             if (!string.IsNullOrEmpty(portName))
             {
+                // A previous port still open is closed, not left held.
+                Close();
                 serialPort = new SerialPort(portName, baudRate)
                 {
                     Parity = Parity.None,
@@ -179,6 +181,9 @@ namespace prepDATA20.Module.prepSTATION
         {
             if (serialPort != null && !serialPort.IsOpen)
             {
+                // A port shut by Close has lost its receive handler; it is attached once again.
+                serialPort.DataReceived -= OnDataReceived;
+                serialPort.DataReceived += OnDataReceived;
                 serialPort.Open();
             }
         }
@@ -242,7 +247,7 @@ namespace prepDATA20.Module.prepSTATION
         {
             try
             {
-                string rxData = serialPort.IsOpen ? serialPort.ReadLine() : string.Empty;
+                string rxData = serialPort?.IsOpen == true ? serialPort.ReadLine() : string.Empty;
                 ConsoleWriteComData("", rxData);
                 return rxData;
             }

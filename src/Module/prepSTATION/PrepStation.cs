@@ -114,6 +114,9 @@ namespace prepDATA20.Module.prepSTATION
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
+            // A station that failed its checks does not stay connected, so the next Connect checks
+            // it anew.
+            Disconnect();
             return false;
         }
 

@@ -50,14 +50,14 @@ namespace prepDATA20.Module.Tools.WeighingTool
         public void SelectBalance()
         {
             // Blocks until the dialog is closed.
-            prepDATA20.Forms.frmPeripherals frm = new prepDATA20.Forms.frmPeripherals("Balance", balance);
-            frm.ShowDialog();
+            using (prepDATA20.Forms.frmPeripherals frm = new prepDATA20.Forms.frmPeripherals("Balance", balance))
+                frm.ShowDialog();
         }
 
         public void SelectPrepStation()
         {
-            prepDATA20.Forms.frmPeripherals frm = new prepDATA20.Forms.frmPeripherals("prepSTATION", prepStation);
-            frm.ShowDialog();
+            using (prepDATA20.Forms.frmPeripherals frm = new prepDATA20.Forms.frmPeripherals("prepSTATION", prepStation))
+                frm.ShowDialog();
         }
     }
 }

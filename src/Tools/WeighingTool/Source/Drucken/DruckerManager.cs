@@ -74,7 +74,7 @@ namespace prepDATA20.Tools.WeighingTool.Source.Drucken
             }
             finally
             {
-                pdfViewer.CloseDocument();
+                pdfViewer?.CloseDocument();
             }
         }
     }
