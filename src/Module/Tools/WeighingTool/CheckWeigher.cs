@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 
 namespace prepDATA20.Module.Tools.WeighingTool
@@ -39,7 +40,8 @@ namespace prepDATA20.Module.Tools.WeighingTool
 			try
             {
 				// Every value is read as text, with DBNull as "". A missing column throws
-				// KeyNotFoundException, which is caught below.
+				// KeyNotFoundException, which is caught below. Numbers are read with a dot or a
+				// comma as decimal separator, whatever the culture.
 				var checkWeigherData = row.Table.Columns
 					.Cast<DataColumn>()
 					.ToDictionary(col => col.ColumnName, col => row[col].ToString());
@@ -50,17 +52,17 @@ namespace prepDATA20.Module.Tools.WeighingTool
 					IsPercent = checkWeigherData["tolerance"] == "percent";
 					if (IsPercent)
                     {
-						NomWeight = Convert.ToDouble(checkWeigherData["nominalValue"]);
+						NomWeight = Convert.ToDouble(checkWeigherData["nominalValue"].Replace(',', '.'), CultureInfo.InvariantCulture);
 						// The label keeps the raw text, so "250" shows as "250 g".
 						strNomWeight = checkWeigherData["nominalValue"] + " g";
 						
-						MaxPercent = Convert.ToDouble(checkWeigherData["percentMax"]);
+						MaxPercent = Convert.ToDouble(checkWeigherData["percentMax"].Replace(',', '.'), CultureInfo.InvariantCulture);
 						strMaxPercent = checkWeigherData["percentMax"] + " %";
 					}
 					else
                     {
-						MinWeight = Convert.ToDouble(checkWeigherData["weighingMin"]);
-						MaxWeight = Convert.ToDouble(checkWeigherData["weighingMax"]);
+						MinWeight = Convert.ToDouble(checkWeigherData["weighingMin"].Replace(',', '.'), CultureInfo.InvariantCulture);
+						MaxWeight = Convert.ToDouble(checkWeigherData["weighingMax"].Replace(',', '.'), CultureInfo.InvariantCulture);
 
 						strMinWeight = checkWeigherData["weighingMin"] + " g";
 						strMaxWeight = checkWeigherData["weighingMax"] + " g";

@@ -426,7 +426,7 @@ namespace prepDATA20.Module.Tools.WeighingTool
             // only updates the sample.
             if (!IsState(State.Off))
             {
-                SetState(State.PressTareToStart);
+                SetNextState(State.PressTareToStart);
             }
         }
 

@@ -22,6 +22,8 @@ namespace prepDATA20.Tools.WeighingTool.Source
             // other call then does nothing.
             if (!String.IsNullOrEmpty(portName))
             {
+                // A previous port still open is closed, not left held.
+                Close();
                 serialPort = new SerialPort(portName, baudRate)
                 {
                     Parity = Parity.None,
@@ -47,8 +49,11 @@ namespace prepDATA20.Tools.WeighingTool.Source
             if (serialPort != null)
             {
                 // Closing first lets Open reopen a port that is already open; SerialPort.Open
-                // would throw on an open port.
+                // would throw on an open port. A port shut by this class's Close has lost its
+                // receive handler; it is attached once again.
                 serialPort.Close();
+                serialPort.DataReceived -= OnDataReceived;
+                serialPort.DataReceived += OnDataReceived;
                 serialPort.Open();
                 // Mono never raises SerialPort.DataReceived; there a thread polls for input instead.
                 if (Type.GetType("Mono.Runtime") != null)
@@ -87,8 +92,7 @@ namespace prepDATA20.Tools.WeighingTool.Source
         {
             if (serialPort?.IsOpen == true)
             {
-                // The handler is detached here and Open does not attach it again, so events resume
-                // only after a new SetNameAndBaudrate.
+                // The handler is detached here; Open attaches it again.
                 serialPort.DataReceived -= OnDataReceived;
                 try
                 {
@@ -143,7 +147,7 @@ namespace prepDATA20.Tools.WeighingTool.Source
         {
             try
             {
-                var receiveData = serialPort.IsOpen ? serialPort.ReadLine() : String.Empty;
+                var receiveData = serialPort?.IsOpen == true ? serialPort.ReadLine() : String.Empty;
                 ConsoleWriteComData("", receiveData);
                 return receiveData;
             }

@@ -39,15 +39,15 @@ namespace prepDATA20.Module.Tools.WeighingTool.Source
 
         public void SelectBalance()
         {
-            frmPeripherals frmSelectBalance = new frmPeripherals("Select Balance", balance);
-            frmSelectBalance.ShowDialog();
+            using (frmPeripherals frmSelectBalance = new frmPeripherals("Select Balance", balance))
+                frmSelectBalance.ShowDialog();
 
             
         }
         public void SelectPrepStation()
         {
-            frmPeripherals frmPrepStation = new frmPeripherals("Select Rotary Unit", prepStation);
-            frmPrepStation.ShowDialog();
+            using (frmPeripherals frmPrepStation = new frmPeripherals("Select Rotary Unit", prepStation))
+                frmPrepStation.ShowDialog();
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace prepDATA20.Module.Tools.WeighingTool.Source
             DataTable dtSelectable = GetDtSelection(plateSampleCount);
             string title = "Select Sample List to Import";
 
-            frmSelectSamplelist dlgSl = new frmSelectSamplelist(in dtSelectable, in title);
+            using (frmSelectSamplelist dlgSl = new frmSelectSamplelist(in dtSelectable, in title))
             {
                 if(dlgSl.ShowDialog() == DialogResult.OK)
                 { 
