@@ -25,6 +25,14 @@ namespace prepDATA20.Tests
 
         private static string Source(frmAuditTrailViewer form) => DialogDriver.Field<LabelControl>(form, "lblSource").Text;
 
+        private static void ImportFromInstrument(DialogDriver driver, frmAuditTrailViewer form)
+        {
+            driver.On("frmAuditTrailImport", f => DialogDriver.Click(f, "btnSelectLocation"))
+                .OnSelectPrepAsh()
+                .On("frmAuditTrailImport", f => DialogDriver.Click(f, "btnImport"));
+            DialogDriver.Wait(Run(form, false));
+        }
+
         [Fact]
         public void ImportFromInstrumentShowsEntriesNewestFirstWithDeviceName_AndExportedFileImportsTheSame()
         {
@@ -34,10 +42,7 @@ namespace prepDATA20.Tests
             using (frmAuditTrailViewer form = new frmAuditTrailViewer(ref databaseData))
             {
                 form.Show();
-                driver.On("frmAuditTrailImport", f => DialogDriver.Click(f, "btnSelectLocation"))
-                    .OnSelectPrepAsh()
-                    .On("frmAuditTrailImport", f => DialogDriver.Click(f, "btnImport"));
-                DialogDriver.Wait(Run(form, false));
+                ImportFromInstrument(driver, form);
 
                 string[] fromInstrument = Rows(form);
                 int[] entries = fromInstrument.Select(r => int.Parse(r.Split('|')[0])).ToArray();
@@ -48,6 +53,8 @@ namespace prepDATA20.Tests
                 driver.OnFile("Export to Drive", file + ".dat", "Save").OnMessage();
                 DialogDriver.Wait(Run(form, true));
                 Assert.Equal(new[] { "Audit trail was exported successfully." }, driver.Messages);
+                // Later reads go to the instrument again, not to the export's temp file.
+                Assert.False(DatabaseManager.IsLocalDatabase);
 
                 driver.On("frmAuditTrailImport", f =>
                     {
@@ -76,6 +83,25 @@ namespace prepDATA20.Tests
                 DialogDriver.Wait(Run(form, true));
                 Assert.Equal(new[] { "There is no data to export." }, driver.Messages);
             }
+        }
+
+        [Fact]
+        public void ExportThatCannotWriteItsFileSaysSo()
+        {
+            DatabaseData databaseData = new DatabaseData();
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            // A folder already has the export's name, so no file can be written there.
+            Directory.CreateDirectory(file + "_audit.dat");
+            using (DialogDriver driver = new DialogDriver())
+            using (frmAuditTrailViewer form = new frmAuditTrailViewer(ref databaseData))
+            {
+                form.Show();
+                ImportFromInstrument(driver, form);
+                driver.OnFile("Export to Drive", file + ".dat", "Save").OnMessage();
+                DialogDriver.Wait(Run(form, true));
+                Assert.Equal(new[] { "An error occurred while exporting the audit trail." }, driver.Messages);
+            }
+            Directory.Delete(file + "_audit.dat");
         }
     }
 }

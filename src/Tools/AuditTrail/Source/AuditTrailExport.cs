@@ -97,21 +97,35 @@ namespace prepDATA20.Tools.AuditTrail.Source
 
             Get_TempFilePath(out string decryptedFilePath);
 
-            // This changes shared static settings that stay pointed at the temp file after the
-            // export returns.
+            // The shared static settings point at the temp file only while the export runs; the
+            // finally below sets them back to the source that was in use before.
+            bool isLocalDatabase = DatabaseManager.IsLocalDatabase;
+            string sqliteSourcePath = DatabaseManager.SQLiteSourcePath;
             DatabaseManager.IsLocalDatabase = true;
             DatabaseManager.SQLiteSourcePath = decryptedFilePath;
 
-            // The info table is created and filled before the log table. Encryption runs only
-            // after both are written. If an insert throws, Encrypt_File is never reached and the
-            // target file is not written.
-            Create_AudittrailInfo_DbTable();
-            Insert_AudittrailInfo_DbTable();
+            try
+            {
+                // The info table is created and filled before the log table. Encryption runs only
+                // after both are written. If an insert throws, Encrypt_File is never reached and the
+                // target file is not written.
+                Create_AudittrailInfo_DbTable();
+                Insert_AudittrailInfo_DbTable();
 
-            Create_Audittrail_DbTable();
-            Insert_Audittrail_DbTable();
+                Create_Audittrail_DbTable();
+                Insert_Audittrail_DbTable();
 
-            Encrypt_File(decryptedFilePath, encryptedFilePath);
+                // A failed encryption wrote no file, so the export must not end as a success.
+                if (!Encrypt_File(decryptedFilePath, encryptedFilePath))
+                {
+                    throw new IOException("The audit trail could not be written to " + encryptedFilePath + ".");
+                }
+            }
+            finally
+            {
+                DatabaseManager.IsLocalDatabase = isLocalDatabase;
+                DatabaseManager.SQLiteSourcePath = sqliteSourcePath;
+            }
         }
         
         /// <summary>
