@@ -75,11 +75,20 @@ namespace prepDATA20.Tools.AuditTrail.Source
                 {
                     // Create the file path for the new file
                     string directory = Path.GetDirectoryName(saveFileDialog.FileName);
-                    // A new name always gets "_audit" before its extension, so "report.dat"
-                    // becomes "report_audit.dat". This matches the "*_audit.dat" filter that the
-                    // import dialog uses.
-                    string outputFilename = Path.GetFileNameWithoutExtension(saveFileDialog.FileName) + "_audit" + Path.GetExtension(saveFileDialog.FileName);
+                    // A new name gets "_audit" before its extension unless it ends with it already,
+                    // so "report.dat" becomes "report_audit.dat". This matches the "*_audit.dat"
+                    // filter that the import dialog uses.
+                    string outputFilename = Path.GetFileNameWithoutExtension(saveFileDialog.FileName);
+                    outputFilename = (outputFilename.EndsWith("_audit") ? outputFilename : outputFilename + "_audit") + Path.GetExtension(saveFileDialog.FileName);
                     filePath = Path.Combine(directory, outputFilename);
+
+                    // The dialog asked only about the name as typed, so an existing file with the
+                    // suffix is confirmed here.
+                    if (File.Exists(filePath) && MessageBox.Show(outputFilename + " already exists.\nDo you want to replace it?", saveFileDialog.Title, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+                    {
+                        filePath = null;
+                        return false;
+                    }
                 }
 
                 return true;
