@@ -41,10 +41,12 @@ namespace prepDATA20.Tools.AuditTrail
         /// <returns>A task that represents the asynchronous import operation.</returns>
         public async Task ImportAsync()
         {
-            frmAuditTrailImport frmAuditTrailImport = new frmAuditTrailImport(import);
-            if (frmAuditTrailImport.ShowDialog() != DialogResult.OK)
+            using (frmAuditTrailImport frmAuditTrailImport = new frmAuditTrailImport(import))
             {
-                return;
+                if (frmAuditTrailImport.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
             }
 
             frmAuditTrailViewer.ShowProgressPanel(true, "Importing...");

@@ -266,6 +266,7 @@ namespace prepDATA20.Tools.AuditTrail.Source
                 deviceName = "";
                 ipOrFilename = Path.GetFileName(this.filePath);                
             }
+            openFileDialog.Dispose();
 
             // The out parameter hides the field with the same name. It takes the field value,
             // which stays empty on cancel.
