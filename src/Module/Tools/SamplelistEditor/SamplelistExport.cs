@@ -6,6 +6,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Transactions;
 using System.Windows.Forms;
 
 namespace prepDATA20.Module.Tools.SamplelistEditor
@@ -158,7 +159,18 @@ namespace prepDATA20.Module.Tools.SamplelistEditor
         private bool ExportToPrepASH()
         {
             DatabaseManager.IsLocalDatabase = false;
-            return Export();
+            // The information row and the sample rows are kept only together: a row that fails
+            // takes back those before it, so no incomplete list blocks the name. (ExportToDrive
+            // writes its file only after a complete export.)
+            using (TransactionScope transactionScope = new TransactionScope())
+            {
+                bool succ = Export();
+                if (succ)
+                {
+                    transactionScope.Complete();
+                }
+                return succ;
+            }
         }
 
         private bool ExportToDrive()
@@ -328,7 +340,7 @@ namespace prepDATA20.Module.Tools.SamplelistEditor
 
         private bool Select_FilePath(out string filePath)
         {
-            SaveFileDialog saveFileDialog = new SaveFileDialog
+            using SaveFileDialog saveFileDialog = new SaveFileDialog
             {
                 Title = "Export to Drive",
                 Filter = "|*_samplelist.dat",
@@ -338,14 +350,15 @@ namespace prepDATA20.Module.Tools.SamplelistEditor
 
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                if (File.Exists(saveFileDialog.FileName))
+                if (File.Exists(saveFileDialog.FileName) || saveFileDialog.FileName.EndsWith("_samplelist.dat", StringComparison.OrdinalIgnoreCase))
                 {
                     filePath = saveFileDialog.FileName;
                 }
                 else
                 {
                     // New names get "_samplelist" before the extension, so they match the filter:
-                    // "run.dat" becomes "run_samplelist.dat". An existing file keeps its name.
+                    // "run.dat" becomes "run_samplelist.dat". An existing file, or a name that
+                    // already matches, keeps its name.
                     filePath = Path.Combine(Path.GetDirectoryName(saveFileDialog.FileName), Path.GetFileNameWithoutExtension(saveFileDialog.FileName) + "_samplelist" + Path.GetExtension(saveFileDialog.FileName));
                 }
 
