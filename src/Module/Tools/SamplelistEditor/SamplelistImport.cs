@@ -40,7 +40,7 @@ namespace prepDATA20.Module.Tools.SamplelistEditor
         {
             dt = new DataTable();
 
-            frmSamplelistImport frmImport = new frmSamplelistImport(this);
+            using frmSamplelistImport frmImport = new frmSamplelistImport(this);
             if (frmImport.ShowDialog() == DialogResult.OK)
             {
                 dt = dtSamplelist.Copy();
@@ -121,7 +121,7 @@ namespace prepDATA20.Module.Tools.SamplelistEditor
 
         private bool SelectDrive(out string filePath)
         {
-            OpenFileDialog openFileDialog = new OpenFileDialog
+            using OpenFileDialog openFileDialog = new OpenFileDialog
             {
                 FileName = System.IO.Path.GetFileName(lastFilePath),
                 Title = "Select File",
@@ -210,7 +210,7 @@ namespace prepDATA20.Module.Tools.SamplelistEditor
             DataTable dtSelection = Get_Selection();
 
             string caption = "Select Sample List to Import";
-            frmSelectSamplelist frm = new frmSelectSamplelist(in dtSelection, in caption);
+            using frmSelectSamplelist frm = new frmSelectSamplelist(in dtSelection, in caption);
 
             // Show Form
             if (frm.ShowDialog() == DialogResult.OK)
@@ -251,11 +251,13 @@ namespace prepDATA20.Module.Tools.SamplelistEditor
 
             if (locationType == LocationType.Drive)
             {
-                // Filter unfinished samplelists
-                dtSamplelistinformation = databaseData.GetDtSamplelistinformation()
-                       .AsEnumerable()
+                // Filter unfinished samplelists. The rows are copied into a table with the
+                // columns, so no active list gives an empty selection.
+                DataTable dtAll = databaseData.GetDtSamplelistinformation();
+                dtSamplelistinformation = dtAll.Clone();
+                dtAll.AsEnumerable()
                        .Where(row => row.Field<long>("status") == 1)
-                       .CopyToDataTable();
+                       .CopyToDataTable(dtSamplelistinformation, LoadOption.OverwriteChanges);
 
                 // Parse creationDate to local DateTime
                 DtTools.Convert_UnixSeconds_To_LocalDateTime(ref dtSamplelistinformation, true);
@@ -268,13 +270,15 @@ namespace prepDATA20.Module.Tools.SamplelistEditor
                 bool isProduction = databaseData.GetUser() == "PRODUCTION";
                 bool isService = databaseData.GetUser() == "SERVICE";
 
-                // Filter unfinished and PRODUCTION/SERVICE samplelists
-                dtSamplelistinformation = databaseData.GetDtSamplelistinformation()
-                       .AsEnumerable()
+                // Filter unfinished and PRODUCTION/SERVICE samplelists, into a table with the
+                // columns as above.
+                DataTable dtAll = databaseData.GetDtSamplelistinformation();
+                dtSamplelistinformation = dtAll.Clone();
+                dtAll.AsEnumerable()
                        .Where(row => row.Field<long>("status") == 1)
                        .Where(row => isProduction ? (row.Field<string>("author") == "PRODUCTION") : (row.Field<string>("author") != "PRODUCTION"))
                        .Where(row => isService ? (row.Field<string>("author") == "SERVICE") : (row.Field<string>("author") != "SERVICE"))
-                       .CopyToDataTable();
+                       .CopyToDataTable(dtSamplelistinformation, LoadOption.OverwriteChanges);
 
                 // Parse creationDate to local DateTime
                 DtTools.Convert_UnixSeconds_To_LocalDateTime(ref dtSamplelistinformation, true);
