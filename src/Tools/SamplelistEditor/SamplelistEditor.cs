@@ -50,9 +50,10 @@ namespace prepDATA20.Tools.SamplelistEditor
                 if (dr.Field<bool?>("select") == true)
                     dtCopy.ImportRow(dr);
 
-            // The reference row starts selected, so fewer than two selected rows means no sample
-            // was chosen.
-            if (dtCopy.Rows.Count < 2)
+            // The reference row (row 0) is no sample: with it ticked, fewer than two selected rows
+            // means no sample was chosen, without it fewer than one.
+            bool isReferenceSelected = dtSamplelist.Rows[0].Field<bool?>("select") == true;
+            if (dtCopy.Rows.Count < (isReferenceSelected ? 2 : 1))
             {
                 MessageBox.Show("No samples are selected.", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -62,13 +63,16 @@ namespace prepDATA20.Tools.SamplelistEditor
             dtCopy.Columns.Remove("select");
             // Import displays the reference position as "R", so it is written back as "0" before
             // export.
-            dtCopy.Rows[0]["position"] = "0";
+            if (isReferenceSelected)
+                dtCopy.Rows[0]["position"] = "0";
 
             samplelistExport.Export(dtCopy);
         }
 
         public bool Import()
         {
+            // A list that does not fit the template leaves the current one as it was.
+            DataTable dtCurrent = dtSamplelist;
             try
             {
                 if (!samplelistImport.Import(out DataTable dtImportedSamplelist)) return false;
@@ -79,8 +83,8 @@ namespace prepDATA20.Tools.SamplelistEditor
                 foreach (DataRow dr in dtImportedSamplelist.Rows)
                 {
                     // Row index equals position because the template puts position i at row i. A
-                    // position above the template's sample count (29 by default) throws and is
-                    // logged below.
+                    // position above the template's sample count (29 by default) throws, is logged
+                    // below and the current list is put back.
                     int position = Convert.ToInt32(dr["position"]);
                     dtSamplelist.Rows[position]["name"] = dr["name"];
                     dtSamplelist.Rows[position]["id"] = dr["id"];
@@ -94,6 +98,7 @@ namespace prepDATA20.Tools.SamplelistEditor
             catch (Exception ex)
             {
                 SessionLogger.LogErrorAndShowMessageBox(ex, "An error occurred while importing samplelist.");
+                dtSamplelist = dtCurrent;
             }
             return false;
         }

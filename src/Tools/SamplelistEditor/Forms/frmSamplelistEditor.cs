@@ -44,8 +44,9 @@ namespace prepDATA20.Tools.SamplelistEditor.Forms
             this.dgvSamplelist.Columns["name"].HeaderText = "Name";
             this.dgvSamplelist.Columns["id"].HeaderText = "ID";
             this.dgvSamplelist.Columns["cluster"].HeaderText = "Group";
-            // Row 0 is the reference, which SamplelistEditor.Export always takes as the first row.
-            this.dgvSamplelist.Rows[0].ReadOnly = true;
+            // Row 0 is the reference: its texts stay, its tick says whether it is exported.
+            foreach (string column in new[] { "name", "id", "cluster" })
+                this.dgvSamplelist.Rows[0].Cells[column].ReadOnly = true;
             // Mono spreads new columns over the width only on the next layout.
             this.dgvSamplelist.PerformLayout();
         }
