@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using MySqlConnector;
 using prepDATA20.Module;
 using prepDATA20.Tools.SamplelistEditor.Forms;
 using Xunit;
@@ -63,7 +64,10 @@ namespace prepDATA20.Tests
             return written;
         }
 
-        private static string[] Import(frmSamplelistEditor form, DialogDriver driver, string file, string name)
+        private static string[] Rows(frmSamplelistEditor form) => Table(form).AsEnumerable().Select(r => string.Join("|", r.ItemArray.Skip(1))).ToArray();
+
+        /// <summary>Import through the import dialog; with message, the message box after it is answered.</summary>
+        private static string[] Import(frmSamplelistEditor form, DialogDriver driver, string file, string name, bool message = false)
         {
             driver.On("frmSamplelistImport", f =>
             {
@@ -79,8 +83,9 @@ namespace prepDATA20.Tests
                     DialogDriver.Click(f, "btnOk");
                 })
                 .On("frmSamplelistImport", f => DialogDriver.Click(f, "btnImport"));
+            if (message) driver.OnMessage();
             Click(form, "btnImport");
-            return Table(form).AsEnumerable().Select(r => string.Join("|", r.ItemArray.Skip(1))).ToArray();
+            return Rows(form);
         }
 
         [Fact]
@@ -113,6 +118,107 @@ namespace prepDATA20.Tests
                 Assert.True(Export(form, driver, toDrive ? file + ".dat" : null, name));
                 Assert.False(Export(form, driver, toDrive ? file + "_samplelist.dat" : null, name, true));
                 Assert.Equal(new[] { $"A sample list '{name}' already exists!" }, driver.Messages);
+                File.Delete(file + "_samplelist.dat");
+            }
+        }
+    
+        [Fact]
+        public void ExportWithoutTheReferenceKeepsThePositionsOfTheSamples()
+        {
+            using (DialogDriver driver = new DialogDriver())
+            using (frmSamplelistEditor form = Editor(out _, out string name))
+            {
+                Table(form).Rows[0]["select"] = false;
+                Assert.True(Export(form, driver, null, name));
+
+                Click(form, "btnNew");
+                Assert.Equal(new[] { "True|R|Reference|-|-", "True|1|Topsoil A|S-1|Top", "False|2|||", "True|3|Peat|P-1|Peat" }, Import(form, driver, null, name).Take(4));
+            }
+        }
+
+        [Fact]
+        public void ExportThatFailsOnASampleRowLeavesNoListThatBlocksTheName()
+        {
+            using (DialogDriver driver = new DialogDriver())
+            using (frmSamplelistEditor form = Editor(out _, out string name))
+            {
+                Table(form).Rows[3]["position"] = "1";
+                Assert.False(Export(form, driver, null, name, true));
+                Assert.Equal(new[] { "An error occurred while inserting samplelist into database." }, driver.Messages);
+
+                Table(form).Rows[3]["position"] = "3";
+                Assert.True(Export(form, driver, null, name));
+            }
+        }
+
+        [Fact]
+        public void ImportOfAListBeyondTheTemplateKeepsTheCurrentList()
+        {
+            using (DialogDriver driver = new DialogDriver())
+            using (frmSamplelistEditor form = Editor(out _, out string name))
+            {
+                // A list from a larger plate.
+                Table(form).Rows[3]["position"] = "30";
+                Assert.True(Export(form, driver, null, name));
+                Table(form).Rows[3]["position"] = "3";
+                string[] current = Rows(form);
+
+                Assert.Equal(current, Import(form, driver, null, name, true));
+                Assert.Equal(new[] { "An error occurred while importing samplelist." }, driver.Messages);
+            }
+        }
+
+        private static void InstrumentUser(string user)
+        {
+            using (var connection = MySqlAccess.GetMySqlConnection("127.0.0.1"))
+            using (var command = new MySqlCommand("UPDATE state SET user = @user", connection))
+            {
+                command.Parameters.AddWithValue("@user", user);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// The service user sees only lists by SERVICE, of which the instrument has none; the file
+        /// holds no list.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ImportWithNoActiveListShowsAnEmptySelection(bool fromDrive)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            DatabaseManager.SQLiteSourcePath = file + ".db";
+            SQLiteAccess.ExecuteNonQuery("CREATE TABLE samplelistinformation (samplelistId TEXT, samplelistName TEXT, creationDate INTEGER, author TEXT, status INTEGER)");
+            new CryptoHandler().CreateEncryptedFile(file + ".db", file + "_samplelist.dat");
+            InstrumentUser("SERVICE");
+            int shown = -1;
+            try
+            {
+                using (DialogDriver driver = new DialogDriver())
+                using (frmSamplelistEditor form = Editor(out _, out _))
+                {
+                    driver.On("frmSamplelistImport", f =>
+                    {
+                        DialogDriver.Choose(DialogDriver.Field<ComboBox>(f, "cbImportLoactionType"), fromDrive ? 1 : 0);
+                        DialogDriver.Click(f, "btnSelectLocation");
+                    });
+                    Location(driver, fromDrive ? file + "_samplelist.dat" : null, "Select File", "Open")
+                        .On("frmSamplelistImport", f => DialogDriver.Click(f, "btnSelectSamplelist"))
+                        .On("frmSelectSamplelist", f =>
+                        {
+                            shown = DialogDriver.Field<DataGridView>(f, "dgvSelectSamplelist").Rows.Count;
+                            DialogDriver.Click(f, "btnCancel");
+                        })
+                        .On("frmSamplelistImport", f => DialogDriver.Click(f, "btnClose"));
+                    Click(form, "btnImport");
+                    Assert.Equal(0, shown);
+                }
+            }
+            finally
+            {
+                InstrumentUser("Administrator");
+                File.Delete(file + ".db");
                 File.Delete(file + "_samplelist.dat");
             }
         }
