@@ -229,6 +229,28 @@ namespace prepDATA20.Module
                             }
                         } else
                         {
+                            // A table that is new since the chart was built gets the axis,
+                            // crosshair and markers that Chart_Add_Series gives its series.
+                            string unit = " °C";
+                            if (dt.Columns[1].ColumnName == "net")
+                            {
+                                ((LineSeriesView)series.View).AxisY = secondaryAxisY_weight;
+                                unit = " g";
+                            }
+                            if (dt.Columns[1].ColumnName == "gasFlow" || dt.Columns[1].ColumnName == "gasflow")
+                            {
+                                ((LineSeriesView)series.View).AxisY = secondaryAxisY_gasflow;
+                                unit = " l/min";
+                            }
+                            if (series.Name.Contains("Scrubber Step ") || series.Name.Contains("Power Blackout "))
+                                series.CrosshairLabelPattern = "{ S}\r\n" +
+                                                               "{A}";
+                            else
+                                series.CrosshairLabelPattern = "{ S}\r\n" +
+                                                               "{V}" + unit + "\r\n" +
+                                                               "{A}";
+                            ((LineSeriesView)series.View).MarkerVisibility = DefaultBoolean.True;
+
                             chartControl.Series.Add(series);
                         }
                     }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraCharts;
 using prepDATA20.Module;
 using Xunit;
 
@@ -74,6 +75,12 @@ namespace prepDATA20.Tests
                     using (Process run = Instrument("advance.sh", "run 0.2"))
                     {
                         PumpUntil(() => measurement.Rows.Count > rows);
+
+                        // Step 3 begins: its new O2 flow series goes on the gas flow axis.
+                        Sql("INSERT INTO measurementtemp SELECT measurementId, position, 3, measurementTime + 3000, 600, net - 0.01, 0, 2.5, 'o2' FROM measurementtemp WHERE measurementTime BETWEEN 1800 AND 1818");
+                        ChartControl chart = DialogDriver.Field<ChartControl>(form, "chartControl");
+                        PumpUntil(() => chart.Series["O2 Step 3"] != null);
+                        Assert.Same(chart.Diagram.SecondaryAxesY[0], chart.Series["O2 Step 3"].View.AxisY);
 
                         // The analysis returns to idle: the watch resets and loads again.
                         Instrument("advance.sh", "idle").WaitForExit();
