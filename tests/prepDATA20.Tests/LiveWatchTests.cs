@@ -73,6 +73,7 @@ namespace prepDATA20.Tests
 
                     // The instrument measures on: new measurements with newer timestamps are shown.
                     using (Process run = Instrument("advance.sh", "run 0.2"))
+                    try
                     {
                         PumpUntil(() => measurement.Rows.Count > rows);
 
@@ -85,6 +86,9 @@ namespace prepDATA20.Tests
                         // The analysis returns to idle: the watch resets and loads again.
                         Instrument("advance.sh", "idle").WaitForExit();
                         PumpUntil(() => State() == "no state");
+                    }
+                    finally
+                    {
                         run.Kill();
                     }
 
