@@ -47,7 +47,12 @@ namespace prepDATA20.Module
         public static void Clear()
         {
             if (panel != null)
+            {
+                // Disposed as in Refresh_DataGridView, not only removed.
+                foreach (Control control in panel.Controls.Cast<Control>().ToArray())
+                    control.Dispose();
                 panel.Controls.Clear();
+            }
         }
 
 
