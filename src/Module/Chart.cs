@@ -212,6 +212,7 @@ namespace prepDATA20.Module
         {
             if (dsChart != null)
             {
+                bool hasNewTable = false;
                 foreach (DataTable dt in dsChart.Tables)
                 {
                     if (dt.IsNotEmpty())
@@ -229,32 +230,14 @@ namespace prepDATA20.Module
                             }
                         } else
                         {
-                            // A table that is new since the chart was built gets the axis,
-                            // crosshair and markers that Chart_Add_Series gives its series.
-                            string unit = " °C";
-                            if (dt.Columns[1].ColumnName == "net")
-                            {
-                                ((LineSeriesView)series.View).AxisY = secondaryAxisY_weight;
-                                unit = " g";
-                            }
-                            if (dt.Columns[1].ColumnName == "gasFlow" || dt.Columns[1].ColumnName == "gasflow")
-                            {
-                                ((LineSeriesView)series.View).AxisY = secondaryAxisY_gasflow;
-                                unit = " l/min";
-                            }
-                            if (series.Name.Contains("Scrubber Step ") || series.Name.Contains("Power Blackout "))
-                                series.CrosshairLabelPattern = "{ S}\r\n" +
-                                                               "{A}";
-                            else
-                                series.CrosshairLabelPattern = "{ S}\r\n" +
-                                                               "{V}" + unit + "\r\n" +
-                                                               "{A}";
-                            ((LineSeriesView)series.View).MarkerVisibility = DefaultBoolean.True;
-
-                            chartControl.Series.Add(series);
+                            hasNewTable = true;
                         }
                     }
                 }
+                // A table that is new since the chart was built gets its series, with axis,
+                // crosshair and markers, from Chart_Add_Series, which skips the series shown.
+                if (hasNewTable)
+                    Chart_Add_Series();
             }
             else
             {
@@ -272,6 +255,9 @@ namespace prepDATA20.Module
                     if (dt.IsNotEmpty())
                     {
                         Series? series = ChartSeries.CreateNew(dt);
+                        // A series already on the chart stays as it is.
+                        if (chartControl.Series[series.Name] != null)
+                            continue;
 
                         string unit = " °C";
                         // Column 1 names the value group. "net" goes to the weight axis, "gasFlow"
