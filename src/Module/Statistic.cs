@@ -48,7 +48,7 @@ namespace prepDATA20.Module
         {
             if (panel != null)
             {
-                // Disposed as in Refresh_DataGridView, not only removed.
+                // The grids and labels are disposed, not only removed.
                 foreach (Control control in panel.Controls.Cast<Control>().ToArray())
                     control.Dispose();
                 panel.Controls.Clear();
@@ -355,9 +355,7 @@ namespace prepDATA20.Module
 
                 panel.SuspendLayout();
                 // The grids and labels of the last refresh are disposed, not only removed.
-                foreach (Control control in panel.Controls.Cast<Control>().ToArray())
-                    control.Dispose();
-                panel.Controls.Clear();
+                Clear();
                 // Controls docked Top stack with the last one added at the top. Walking the tables
                 // backwards and adding each label after its grid therefore puts the first group at
                 // the top, with its label above its grid.
