@@ -641,7 +641,7 @@ namespace prepDATA20.Module
                     ds.Tables.Add(dtGraph);
 
                     // At most nine blackouts are charted; later rows are ignored.
-                    if (position >= 9)
+                    if (position >= Graph.PowerBlackoutMaxNumber)
                     {
                         break;
                     }
