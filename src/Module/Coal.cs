@@ -227,7 +227,7 @@ namespace prepDATA20.Module
 
       // stepTyp 3 is VOLATILE_0. Returns 0 when the method has no such step.
       var stepRow = dt.AsEnumerable()
-          .FirstOrDefault(row => row.Field<long>("stepTyp") == 3);
+          .FirstOrDefault(row => row.Field<long>("stepTyp") == (long)StepTyp.VOLATILE_0);
 
       if (stepRow == null)
         return 0;
