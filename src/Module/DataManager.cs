@@ -137,7 +137,7 @@ namespace prepDATA20.Module
         private void ClearDgvAndChart()
         {
             databaseData.Reset();
-            ClearDgvAndChartEvent?.Invoke(this, (EventArgs)null);
+            ClearDgvAndChartEvent?.Invoke(this, null);
         }
 
         private void UpdateAllDgvAndChart()
