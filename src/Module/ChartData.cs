@@ -27,7 +27,7 @@ namespace prepDATA20.Module
                     // by the step, autostop, stop, result, scrubber and set-gas builders. Building
                     // them also reads the already merged "Temp [°C]" table.
                     Merge(Get_DtTemperatureGraph());
-                    Merge(Get_DtSetTemperatureGraph());
+                    Merge(Get_DsSetTemperatureGraph());
                     // The "Power Blackout n" tables must be in dsChart before the measured gas
                     // flow is built, because Consider_PowerBlackout cuts each flow line around
                     // them.
@@ -99,7 +99,7 @@ namespace prepDATA20.Module
             return dtTemperature;
         }
 
-        private static DataSet Get_DtSetTemperatureGraph()
+        private static DataSet Get_DsSetTemperatureGraph()
         {
             DataSet ds = new DataSet();
             ds.Tables.Add(Graph.Get_DtLegendGraph(Graph.Type.temp, "Set Temp [°C]"));
