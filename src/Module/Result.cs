@@ -280,7 +280,7 @@ namespace prepDATA20.Module
                                 // the placeholder formula.
                                 switch (int.Parse(coalResultTyp))
                                 {
-                                    case 1: // Moisture
+                                    case (int)Coal.ResultTyp.MOISTURE: // Moisture
                                         strCalc = iniState ?
                                             isPercentage ? INI_MOISTURE_PCT : INI_MOISTURE_G :
                                             isPercentage ? DRY_MOISTURE_PCT : DRY_MOISTURE_G;
@@ -288,7 +288,7 @@ namespace prepDATA20.Module
                                         calculatedValue = CalculateFormula(strCalc, dt, endStep);
                                         break;
 
-                                    case 2: // Volatilecorrection
+                                    case (int)Coal.ResultTyp.VOLATILE: // Volatilecorrection
                                         // The correction coefficient is derived from the
                                         // uncorrected dry volatile percentage of this same
                                         // position.
@@ -302,7 +302,7 @@ namespace prepDATA20.Module
                                         calculatedValue = CalculateFormula(strCalc, dt, endStep, volatileCorrection);
                                         break;
 
-                                    case 3: // Ash
+                                    case (int)Coal.ResultTyp.ASH: // Ash
                                         strCalc = iniState ?
                                             isPercentage ? INI_ASH_PCT : INI_ASH_G :
                                             isPercentage ? DRY_ASH_PCT : DRY_ASH_G;
@@ -310,7 +310,7 @@ namespace prepDATA20.Module
                                         calculatedValue = CalculateFormula(strCalc, dt, endStep);
                                         break;
 
-                                    case 4: // Fixed carbon
+                                    case (int)Coal.ResultTyp.FIXEDCARBON: // Fixed carbon
                                         strCalc = iniState ?
                                             isPercentage ? INI_CARBON_PCT :INI_CARBON_G :
                                             isPercentage ? DRY_CARBON_PCT :DRY_CARBON_G;
