@@ -217,7 +217,7 @@ namespace prepDATA20.Module
                 // Field<long> requires stepTyp to be stored as Int64. If every step has type 3,
                 // an empty table with the same columns is returned.
                 DataRow[] rows = dt.AsEnumerable()
-                    .Where(row => row.Field<long>("stepTyp") != 3)
+                    .Where(row => row.Field<long>("stepTyp") != (long)Coal.StepTyp.VOLATILE_0)
                     .ToArray();
                 dt = rows.Length > 0 ? rows.CopyToDataTable() : dt.Clone();
             }
