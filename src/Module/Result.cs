@@ -628,9 +628,9 @@ namespace prepDATA20.Module
 
                                 DataRow drResult = dsResultValues.Tables[position].Rows[iResult];
                                 string resultMode = drResult["resultMode"].ToString();
-                                bool isCoal = dtResultEditor.Rows[iResult]["coalResultTyp"].ToString() == ((int)Coal.ResultTyp.FIXEDCARBON).ToString(); // special case
+                                bool isFixedCarbon = dtResultEditor.Rows[iResult]["coalResultTyp"].ToString() == ((int)Coal.ResultTyp.FIXEDCARBON).ToString(); // special case
                                 bool isFreeCalc = resultMode == "free";
-                                bool hasColumnEmpty = isCoal || isFreeCalc;
+                                bool hasColumnEmpty = isFixedCarbon || isFreeCalc;
 
                                 dr["refValue"] = drResult["refValue"];
                                 dr["refTime"] = drResult["refTime"];
