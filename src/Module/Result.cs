@@ -782,19 +782,19 @@ namespace prepDATA20.Module
                     DataRow drResult = dt.NewRow();
                     // Sample columns come from the first result row. Result columns join all rows
                     // of the position with line breaks.
-                    DataRow dtDatagridview = dtDgvTable.Rows[0];
+                    DataRow drFirst = dtDgvTable.Rows[0];
 
                     // Make sure that position 0 "R" is not active
-                    if (dtDatagridview["position"].ToString() != "0")
-                        drResult["active"] = dtDatagridview["active"].ToString() == "1" ? '✔' : '✘';
+                    if (drFirst["position"].ToString() != "0")
+                        drResult["active"] = drFirst["active"].ToString() == "1" ? '✔' : '✘';
 
-                    drResult["position"] = dtDatagridview["position"].ToString() == "0" ? "R" : dtDatagridview["position"];
-                    drResult["name"] = dtDatagridview["name"];
-                    drResult["id"] = dtDatagridview["id"];
-                    drResult["cluster"] = dtDatagridview["cluster"];
-                    drResult["tare"] = dtDatagridview["tare"];
-                    drResult["initial"] = dtDatagridview["initial"];
-                    drResult["checkweigher"] = dtDatagridview["checkweigher"];
+                    drResult["position"] = drFirst["position"].ToString() == "0" ? "R" : drFirst["position"];
+                    drResult["name"] = drFirst["name"];
+                    drResult["id"] = drFirst["id"];
+                    drResult["cluster"] = drFirst["cluster"];
+                    drResult["tare"] = drFirst["tare"];
+                    drResult["initial"] = drFirst["initial"];
+                    drResult["checkweigher"] = drFirst["checkweigher"];
                     drResult["autostop"] = CreateStringForColumn(dtDgvTable, "autostop");
                     drResult["resultName"] = CreateStringForColumn(dtDgvTable, "resultName");
                     drResult["refValue"] = CreateStringForColumn(dtDgvTable, "refValue");
