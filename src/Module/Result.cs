@@ -499,9 +499,8 @@ namespace prepDATA20.Module
             return 4;
         }
 
-        private static double CalculateFormula(string formula, DataTable dtStepEndValue, long endStep, double vc = 1.0)
+        private static double CalculateFormula(string formula, DataTable dt, long endStep, double vc = 1.0)
         {
-            DataTable dt = dtStepEndValue;
             double retVal = 0;
             string currentFormula = formula;
 
