@@ -113,7 +113,7 @@ namespace prepDATA20.Module
             return ds;
         }
 
-        private static void TryAddTable(DataSet ds, Func<DataTable> tableFactory, string tableName)
+        private static void TryAddTable(DataSet ds, Func<DataTable> tableFactory, string builderName)
         {
             try
             {
@@ -123,7 +123,7 @@ namespace prepDATA20.Module
             catch (Exception ex)
             {
                 SessionLogger.LogError(ex,
-                    "An error occurred while loading the report datatable '{0}'.", tableName);
+                    "An error occurred while loading the report datatable '{0}'.", builderName);
             }
         }
 
