@@ -157,10 +157,10 @@ namespace prepDATA20.Module
         {
             DataTable dt = dataManager.GetDtWeighinginlist();
 
-            string[] strings1 = { "active", "position", "name", "id", "cluster", "checkweigher" };
+            string[] columns = { "active", "position", "name", "id", "cluster", "checkweigher" };
             // This selects and orders the columns. Rows are added to the grid by position, so this
             // order must match the grid columns.
-            dt = dt.DefaultView.ToTable(false, strings1);
+            dt = dt.DefaultView.ToTable(false, columns);
 
             return dt;
         }
