@@ -182,22 +182,22 @@ namespace prepDATA20.Module
 
                                 // The editor shows position 0 as "R", so it is mapped back here to
                                 // find the table "position0".
-                                DataTable dtx1 = dsDataGridView.Tables["position" + pos];
+                                DataTable dtPosition = dsDataGridView.Tables["position" + pos];
                                 // A missing or empty position table stops collecting for this
                                 // result. Positions later in the list are left out, and the values
                                 // already gathered are kept.
-                                if (dtx1 == null || dtx1.Rows.Count == 0) { break; }
+                                if (dtPosition == null || dtPosition.Rows.Count == 0) { break; }
 
                                 // Rows are matched by index: row i2 of each position table must
                                 // hold the same result as row i2 of Tables[0]. A shorter position
                                 // table throws, and the outer catch then returns only the groups
                                 // finished so far.
-                                tmp_initial.Append(dtx1.Rows[i2]["initial"].ToString()).Append("\r\n");
-                                tmp_endValue.Append(dtx1.Rows[i2]["endValue"].ToString()).Append("\r\n");
-                                tmp_result.Append(dtx1.Rows[i2]["result"].ToString()).Append("\r\n");
+                                tmp_initial.Append(dtPosition.Rows[i2]["initial"].ToString()).Append("\r\n");
+                                tmp_endValue.Append(dtPosition.Rows[i2]["endValue"].ToString()).Append("\r\n");
+                                tmp_result.Append(dtPosition.Rows[i2]["result"].ToString()).Append("\r\n");
                                 // The name comes from the last position read and replaces the one
                                 // taken from Tables[0].
-                                resultName = dtx1.Rows[i2]["resultName"].ToString();
+                                resultName = dtPosition.Rows[i2]["resultName"].ToString();
                             }
 
                             DataRow drg = dt.NewRow();
