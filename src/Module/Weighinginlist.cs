@@ -139,8 +139,7 @@ namespace prepDATA20.Module
             dgv.Rows.Clear();
             foreach (DataRow dr in dtDgvWeighinginlist.Rows)
             {
-                string[] array = dr.ItemArray.Select(obj => obj.ToString()).ToArray();
-                dgv.Rows.Add(array);
+                dgv.Rows.Add(dr.ItemArray.Select(obj => obj.ToString()).ToArray());
             }
 
             // Re-evaluated on every refresh, since the loaded method can change between loads.
