@@ -508,19 +508,19 @@ namespace prepDATA20.Module
                 {
                     // Rows whose stepTyp is not an integer, or is 1, 3, 4 or 6, are dropped. For
                     // example, types 1, 2, 3, 5 give "2", "5". Duplicates are kept.
-                    return int.TryParse(row["stepTyp"]?.ToString(), out int result) && !(result == 1);
+                    return int.TryParse(row["stepTyp"]?.ToString(), out int result) && !(result == (int)Coal.StepTyp.MOISTURE_1);
                 })
                 .Where(row =>
                 {
-                    return int.TryParse(row["stepTyp"]?.ToString(), out int result) && !(result == 3);
+                    return int.TryParse(row["stepTyp"]?.ToString(), out int result) && !(result == (int)Coal.StepTyp.VOLATILE_0);
                 })
                 .Where(row =>
                 {
-                    return int.TryParse(row["stepTyp"]?.ToString(), out int result) && !(result == 4);
+                    return int.TryParse(row["stepTyp"]?.ToString(), out int result) && !(result == (int)Coal.StepTyp.VOLATILE_1);
                 })
                 .Where(row =>
                 {
-                    return int.TryParse(row["stepTyp"]?.ToString(), out int result) && !(result == 6);
+                    return int.TryParse(row["stepTyp"]?.ToString(), out int result) && !(result == (int)Coal.StepTyp.ASH_1);
                 })
                 .Select(row => row["stepTyp"].ToString())
                 .ToList();
