@@ -43,7 +43,7 @@ namespace prepDATA20.Module.Tools.WeighingTool
         /// Remaining ticks a timed message stays up. 2000 ms becomes 20 ticks, and at 1 the display
         /// is cleared.
         /// </summary>
-        private int displayLockTimerMs;
+        private int displayLockTicks;
 
         public WeighingData data;
         public Peripherals peripherals;
@@ -144,15 +144,15 @@ namespace prepDATA20.Module.Tools.WeighingTool
             {
                 // neccessary to show message
 
-                if (displayLockTimerMs > 1)
+                if (displayLockTicks > 1)
                 {
-                    displayLockTimerMs--;
+                    displayLockTicks--;
                     return;
                 }
-                else if (displayLockTimerMs == 1)
+                else if (displayLockTicks == 1)
                 {
                     peripherals.balance.ClearDisplay();
-                    displayLockTimerMs = 0;
+                    displayLockTicks = 0;
                     return;
                 }
 
@@ -593,7 +593,7 @@ namespace prepDATA20.Module.Tools.WeighingTool
         /// </summary>
         private void ShowBalanceDisplay(string text, int ms)
         {
-            displayLockTimerMs = ms / 100;
+            displayLockTicks = ms / 100;
             peripherals.balance.SetDisplay(text);
         }
 
@@ -602,7 +602,7 @@ namespace prepDATA20.Module.Tools.WeighingTool
         /// </summary>
         private void ShowBalanceDisplay(string text)
         {
-            if (displayLockTimerMs == 0)
+            if (displayLockTicks == 0)
             {
                 peripherals.balance.SetDisplay(text);
             }
