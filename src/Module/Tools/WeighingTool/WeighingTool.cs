@@ -447,7 +447,7 @@ namespace prepDATA20.Module.Tools.WeighingTool
                         measurement,
                         NumberStyles.Float,
                         CultureInfo.InvariantCulture,
-                        out double weightInKg))
+                        out double weightInGrams))
                 {
                     double min = data.checkWeigher.MinWeight;
                     double max = data.checkWeigher.MaxWeight;
@@ -456,7 +456,7 @@ namespace prepDATA20.Module.Tools.WeighingTool
                         min = data.checkWeigher.NomWeight * (1 - data.checkWeigher.MaxPercent / 100);
                         max = data.checkWeigher.NomWeight * (1 + data.checkWeigher.MaxPercent / 100);
                     }
-                    if (weightInKg >= min && weightInKg <= max)
+                    if (weightInGrams >= min && weightInGrams <= max)
                     {
                         return true;
                     }
