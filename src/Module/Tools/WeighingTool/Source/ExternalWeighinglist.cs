@@ -52,23 +52,23 @@ namespace prepDATA20.Module.Tools.WeighingTool.Source
             InsertInfo(info);
 
             // Works on a copy so the shown list keeps its own columns and values.
-            DataTable row = data.dtWeighinglist.Copy();
-            if (!row.Columns.Contains("externalWeighinglistId"))
+            DataTable dtWeighinglist = data.dtWeighinglist.Copy();
+            if (!dtWeighinglist.Columns.Contains("externalWeighinglistId"))
             {
-                row.Columns.Add("externalWeighinglistId", typeof(string));
+                dtWeighinglist.Columns.Add("externalWeighinglistId", typeof(string));
             }
-            row.Columns["externalWeighinglistId"].SetOrdinal(0);
+            dtWeighinglist.Columns["externalWeighinglistId"].SetOrdinal(0);
 
             // The first row is always stored with position 0, whatever the table holds.
-            row.Rows[0]["position"] = "0";
-            foreach (DataRow dataRow in row.Rows)
+            dtWeighinglist.Rows[0]["position"] = "0";
+            foreach (DataRow dataRow in dtWeighinglist.Rows)
             {
                 dataRow["externalWeighinglistId"] = info.externalWeighinglistId;
                 // Stored as "1" only for a ✘ cell, otherwise "0".
                 dataRow["cw"] = dataRow["cw"].ToString() == '✘'.ToString() ? "1" : "0";
             }
 
-            InsertData(in row);
+            InsertData(in dtWeighinglist);
         }
 
         private string CreateExternalWeighinglistId(ExternalWeighinglistInformation info)
