@@ -65,7 +65,7 @@ namespace prepDATA20.Module.Tools.WeighingTool.Source
             {
                 dataRow["externalWeighinglistId"] = info.externalWeighinglistId;
                 // Stored as "1" only for a ✘ cell, otherwise "0".
-                dataRow["cw"] = dataRow["cw"].ToString() == '✘'.ToString() ? "1" : "0";
+                dataRow["cw"] = dataRow["cw"].ToString() == "✘" ? "1" : "0";
             }
 
             InsertData(in dtWeighinglist);
