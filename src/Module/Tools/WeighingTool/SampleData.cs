@@ -49,7 +49,7 @@ namespace prepDATA20.Module.Tools.WeighingTool
                 // The stored value is derived, not measured. With tare 12, net 0.5 and a reading
                 // of 12.4, tare2 is "23.9000". Tare and net must be set first.
                 dTare2 = (dTare + dMeasurement) - dNet;
-                tare2 = dTare2.ToString($"F{4}", CultureInfo.InvariantCulture);
+                tare2 = dTare2.ToString("F4", CultureInfo.InvariantCulture);
 
                 return true;
             }
