@@ -78,8 +78,8 @@ namespace prepDATA20.Tools.WeighingTool.Source
             }
 
             // False when either delta is exactly 0.
-            bool sameSign = lastPositionDelta > 0 && positionDelta < 0 || lastPositionDelta < 0 && positionDelta > 0;
-            if (Math.Abs(positionDelta) < 3 && (isInPos || sameSign))
+            bool signChanged = lastPositionDelta > 0 && positionDelta < 0 || lastPositionDelta < 0 && positionDelta > 0;
+            if (Math.Abs(positionDelta) < 3 && (isInPos || signChanged))
             {
                 if (!isInPosition)
                 {
