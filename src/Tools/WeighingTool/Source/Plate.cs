@@ -243,8 +243,7 @@ namespace prepDATA20.Tools.WeighingTool.Source
         private double CalculateAngle(int encoderData)
         {
             // 1024 counts per turn, so 0..1023 maps to 0 up to just under 360 degrees.
-            double angle = encoderData * 360d / 1024d;
-            return angle;
+            return encoderData * 360d / 1024d;
         }
         private string Get_RotationInstruction()
         {
@@ -260,9 +259,8 @@ namespace prepDATA20.Tools.WeighingTool.Source
                     distance = -1;
             }
             string arrow = arrows[9 + distance];
-            string format = String.Format(arrow, sTargetPosition, sPosition);
 
-            return format;
+            return String.Format(arrow, sTargetPosition, sPosition);
         }
     }
 
