@@ -17,9 +17,8 @@ namespace prepDATA20.Module.prepSTATION
             {
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity WHERE Name LIKE '%(COM%'"))
                 {
-                    foreach (ManagementBaseObject ff in searcher.Get())
+                    foreach (ManagementObject device in searcher.Get())
                     {
-                        ManagementObject device = (ManagementObject)ff;
                         string currentDeviceId = device["DeviceID"]?.ToString();
                         // Substring match, so a stored ID that is part of a longer device ID also
                         // counts.
