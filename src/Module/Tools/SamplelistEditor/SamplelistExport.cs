@@ -297,18 +297,18 @@ namespace prepDATA20.Module.Tools.SamplelistEditor
 
             samplelistId = HashTools.CreateMD5(idBasis);
 
-            DataTable dtSamplelist = new DataTable();
+            DataTable dtSamplelistinformation = new DataTable();
 
-            dtSamplelist.Columns.Add("samplelistId", typeof(string));
-            dtSamplelist.Columns.Add("macAddress", typeof(string));
-            dtSamplelist.Columns.Add("samplelistName", typeof(string));
-            dtSamplelist.Columns.Add("creationDate", typeof(int));
-            dtSamplelist.Columns.Add("author", typeof(string));
-            dtSamplelist.Columns.Add("status", typeof(int));
+            dtSamplelistinformation.Columns.Add("samplelistId", typeof(string));
+            dtSamplelistinformation.Columns.Add("macAddress", typeof(string));
+            dtSamplelistinformation.Columns.Add("samplelistName", typeof(string));
+            dtSamplelistinformation.Columns.Add("creationDate", typeof(int));
+            dtSamplelistinformation.Columns.Add("author", typeof(string));
+            dtSamplelistinformation.Columns.Add("status", typeof(int));
 
-            dtSamplelist.Rows.Add(samplelistId, macAddress, samplelistName, creationDate, author, status);
+            dtSamplelistinformation.Rows.Add(samplelistId, macAddress, samplelistName, creationDate, author, status);
 
-            return dtSamplelist;
+            return dtSamplelistinformation;
         }
 
         private DataTable Insert_SamplelistId(in DataTable dt, in string samplelistId)
