@@ -92,7 +92,7 @@ namespace prepDATA20.Tools.AuditTrail.Source
 
         public string GetDtInfo(ref DatabaseData databaseData)
         {
-            string dataType = ipOrFilename;
+            string sourceInfo = ipOrFilename;
 
             DataTable dt = databaseData.GetDtInfo();
             if (dt?.Rows.Count > 0)
@@ -110,9 +110,9 @@ namespace prepDATA20.Tools.AuditTrail.Source
             {
                 // For example, "PREPASH0000123 (report_audit.dat)". With no device name, only the
                 // IP or file name is returned.
-                dataType = deviceName + " (" + dataType + ")";
+                sourceInfo = deviceName + " (" + sourceInfo + ")";
             }
-            return dataType;
+            return sourceInfo;
         }
 
         /// <summary>
