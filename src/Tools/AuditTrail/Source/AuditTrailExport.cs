@@ -13,7 +13,7 @@ namespace prepDATA20.Tools.AuditTrail.Source
     using Microsoft.Extensions.Logging;
 
     /// <summary>
-    /// Class responsible for selecting and exporting audit trails dtAuditTrail.
+    /// Class responsible for selecting and exporting audit trail data.
     /// </summary>
     public class AuditTrailExport
     {
@@ -48,7 +48,7 @@ namespace prepDATA20.Tools.AuditTrail.Source
         }
 
         /// <summary>
-        /// Selects a file path using a SaveFileDialog for exporting the Audit Trail dtAuditTrail.
+        /// Selects a file path using a SaveFileDialog for exporting the Audit Trail data.
         /// </summary>
         public bool Select_FilePath()
         {
